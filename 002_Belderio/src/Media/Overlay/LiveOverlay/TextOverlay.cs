@@ -1,0 +1,175 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using de.belderio.IMedia.Renderer;
+
+namespace de.belderio.Media.Overlay.LiveOverlay
+{
+    public class TextLiveOverlay : BaseLiveOverlay
+    {
+        private PointF point;
+        private String text;
+        private Font font;
+        private Color color;
+
+        public TextLiveOverlay(LiveOverlayDrawer overlayDrawer, Control control, PointF point, String text, Font font, Color color, VideoDisplayMode displayMode, bool visible)
+            : base(overlayDrawer, OverlayType.TEXT, displayMode, false, visible)
+        {
+            this.point = point;
+            this.text = text;
+            this.font = font;
+            this.color = color;
+            this.displayMode = displayMode;
+
+            overlayDrawer.SetText(overlayIndex, text, font, color, point);
+            overlayDrawer.DrawOverlays();
+        }
+
+        #region properties
+
+        public override Control Control
+        {
+            get
+            {
+                return this.control;
+            }
+            set
+            {
+                this.control = value;
+            }
+        }
+
+        protected override void Enable()
+        {
+        }
+
+        protected override void Update()
+        {
+            overlayDrawer.DrawOverlays();
+        }
+
+        public override void Release()
+        {
+            base.Release();
+        }
+
+        #endregion
+
+        public override VideoDisplayMode DisplayMode
+        {
+            get
+            {
+                return displayMode;
+            }
+            set
+            {
+                displayMode = value;
+            }
+        }
+
+        public override int MinMouseDeviation
+        {
+            get
+            {
+                throw new NotImplementedException();
+            }
+            set
+            {
+                throw new NotImplementedException();
+            }
+        }
+
+        public override Point ImageOrigin
+        {
+            get
+            {
+                return imageOrigin;
+            }
+            set
+            {
+                imageOrigin = value;
+            }
+        }
+
+        #region overlay settings
+
+        public override Color Color
+        {
+            get
+            {
+                return base.Color;
+            }
+            set
+            {
+                base.Color = value;
+                Update();
+            }
+        }
+
+        public override OverlayPenStyle Style
+        {
+            get
+            {
+                throw new NotImplementedException();
+            }
+            set
+            {
+                throw new NotImplementedException();
+            }
+        }
+
+        public override OverlayPenWidth Width
+        {
+            get
+            {
+                throw new NotImplementedException();
+            }
+            set
+            {
+                throw new NotImplementedException();
+            }
+        }
+
+        #endregion
+
+        #region text stuff
+
+        public PointF Point
+        {
+            get
+            {
+                return point;
+            }
+            set
+            {
+                point = value;
+                Update();
+            }
+        }
+
+        public Font Font
+        {
+            get
+            {
+                return font;
+            }
+        }
+
+        #endregion
+
+        public override void ControlSizeChanged()
+        {
+            base.ControlSizeChanged();
+        }
+
+        public override void mouseTracker_ScaledMouseMovedEvent(object sender, MouseEventArgs args)
+        {
+            throw new NotImplementedException();
+        }
+
+        public override void mouseTracker_ScaledMouseDownEvent(object sender, MouseEventArgs args)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Windows.Forms;
+
+namespace de.belderio.HORST
+{
+  public interface IPreviewPanel
+  {
+    Control PreviewControl { get; }
+  }
+  }

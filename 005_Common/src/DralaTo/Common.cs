@@ -1,0 +1,65 @@
+namespace de.belderio.VideoLibrary.Common
+{
+    using System;
+
+    [Serializable]
+    public struct KExposureTime
+    {
+        public byte exBase;
+        public uint exCounter;
+    }
+
+    [Serializable]
+    public struct KLoop
+    {
+        public ushort p;
+        public ushort d;
+        public ushort i;
+        public byte speed;
+    }
+
+    [Serializable]
+    public struct KPosition
+    {
+        public int x;
+        public int y;
+    }
+
+    [Serializable]
+    public struct KRgb
+    {
+        public byte red;
+        public byte green;
+        public byte blue;
+    }
+
+    [Serializable]
+    public struct KSize
+    {
+        public uint w;
+        public uint h;
+    }
+
+    [Serializable]
+    public struct KSizeLG
+    {
+        public byte length;
+        public byte width;
+    }
+
+    [Serializable]
+    public struct KStyleLG
+    {
+        public byte style;
+        public byte color;
+    }
+
+    public delegate void TALLEVO_PropertyEventHandler(object sender, TALLEVO_PropertyEventArgs args);
+
+    [Serializable]
+    public struct KVersion
+    {
+        public byte major;
+        public byte minor;
+    }
+}

@@ -1,0 +1,4 @@
+namespace de.belderio.VideoLibrary.Controls
+{
+    public delegate void ComponentStateEventHandler(object sender, ComponentStateEventArgs args);
+}

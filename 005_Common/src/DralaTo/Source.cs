@@ -1,0 +1,12 @@
+namespace de.belderio.VideoLibrary.Source
+{
+    using DirectShowLib;
+
+    public interface IVideoSource
+    {
+        IBasePin CapturePin { get; }
+        IBasePin PreviewPin { get; }
+        IBasePin StillPin { get; }
+    }
+
+}

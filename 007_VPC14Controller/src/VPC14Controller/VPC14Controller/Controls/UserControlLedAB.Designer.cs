@@ -1,0 +1,157 @@
+namespace de.belderio.VPC14.Controls
+{
+    partial class UserControlLedAB
+    {
+        /// <summary> 
+        /// Erforderliche Designervariable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary> 
+        /// Verwendete Ressourcen bereinigen.
+        /// </summary>
+        /// <param name="disposing">True, wenn verwaltete Ressourcen gelöscht werden sollen; andernfalls False.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Vom Komponenten-Designer generierter Code
+
+        /// <summary> 
+        /// Erforderliche Methode für die Designerunterstützung. 
+        /// Der Inhalt der Methode darf nicht mit dem Code-Editor geändert werden.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.groupBoxLedSelect = new System.Windows.Forms.GroupBox();
+            this.label2 = new System.Windows.Forms.Label();
+            this.label1 = new System.Windows.Forms.Label();
+            this.checkBoxGroupB = new System.Windows.Forms.CheckBox();
+            this.checkBoxGroupA = new System.Windows.Forms.CheckBox();
+            this.panel1 = new System.Windows.Forms.Panel();
+            this.groupBoxLedTest = new System.Windows.Forms.GroupBox();
+            this.checkBoxLedTest = new System.Windows.Forms.CheckBox();
+            this.groupBoxLedSelect.SuspendLayout();
+            this.panel1.SuspendLayout();
+            this.groupBoxLedTest.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // groupBoxLedSelect
+            // 
+            this.groupBoxLedSelect.Controls.Add(this.label2);
+            this.groupBoxLedSelect.Controls.Add(this.label1);
+            this.groupBoxLedSelect.Controls.Add(this.checkBoxGroupB);
+            this.groupBoxLedSelect.Controls.Add(this.checkBoxGroupA);
+            this.groupBoxLedSelect.Location = new System.Drawing.Point(3, 3);
+            this.groupBoxLedSelect.Name = "groupBoxLedSelect";
+            this.groupBoxLedSelect.Size = new System.Drawing.Size(238, 53);
+            this.groupBoxLedSelect.TabIndex = 0;
+            this.groupBoxLedSelect.TabStop = false;
+            this.groupBoxLedSelect.Text = "Select LED groups";
+            // 
+            // label2
+            // 
+            this.label2.AutoSize = true;
+            this.label2.Location = new System.Drawing.Point(135, 24);
+            this.label2.Name = "label2";
+            this.label2.Size = new System.Drawing.Size(46, 13);
+            this.label2.TabIndex = 3;
+            this.label2.Text = "Group B";
+            // 
+            // label1
+            // 
+            this.label1.AutoSize = true;
+            this.label1.Location = new System.Drawing.Point(6, 24);
+            this.label1.Name = "label1";
+            this.label1.Size = new System.Drawing.Size(46, 13);
+            this.label1.TabIndex = 2;
+            this.label1.Text = "Group A";
+            // 
+            // checkBoxGroupB
+            // 
+            this.checkBoxGroupB.Appearance = System.Windows.Forms.Appearance.Button;
+            this.checkBoxGroupB.Location = new System.Drawing.Point(187, 19);
+            this.checkBoxGroupB.Name = "checkBoxGroupB";
+            this.checkBoxGroupB.Size = new System.Drawing.Size(45, 23);
+            this.checkBoxGroupB.TabIndex = 1;
+            this.checkBoxGroupB.Text = "On";
+            this.checkBoxGroupB.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.checkBoxGroupB.UseVisualStyleBackColor = true;
+            // 
+            // checkBoxGroupA
+            // 
+            this.checkBoxGroupA.Appearance = System.Windows.Forms.Appearance.Button;
+            this.checkBoxGroupA.Location = new System.Drawing.Point(57, 19);
+            this.checkBoxGroupA.Name = "checkBoxGroupA";
+            this.checkBoxGroupA.Size = new System.Drawing.Size(45, 23);
+            this.checkBoxGroupA.TabIndex = 0;
+            this.checkBoxGroupA.Text = "On";
+            this.checkBoxGroupA.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.checkBoxGroupA.UseVisualStyleBackColor = true;
+            // 
+            // panel1
+            // 
+            this.panel1.BackColor = System.Drawing.Color.White;
+            this.panel1.Controls.Add(this.groupBoxLedTest);
+            this.panel1.Controls.Add(this.groupBoxLedSelect);
+            this.panel1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.panel1.Location = new System.Drawing.Point(0, 0);
+            this.panel1.Name = "panel1";
+            this.panel1.Size = new System.Drawing.Size(244, 287);
+            this.panel1.TabIndex = 1;
+            // 
+            // groupBoxLedTest
+            // 
+            this.groupBoxLedTest.Controls.Add(this.checkBoxLedTest);
+            this.groupBoxLedTest.Location = new System.Drawing.Point(3, 62);
+            this.groupBoxLedTest.Name = "groupBoxLedTest";
+            this.groupBoxLedTest.Size = new System.Drawing.Size(238, 53);
+            this.groupBoxLedTest.TabIndex = 2;
+            this.groupBoxLedTest.TabStop = false;
+            this.groupBoxLedTest.Text = "LED Test";
+            // 
+            // checkBoxLedTest
+            // 
+            this.checkBoxLedTest.Appearance = System.Windows.Forms.Appearance.Button;
+            this.checkBoxLedTest.Location = new System.Drawing.Point(85, 20);
+            this.checkBoxLedTest.Name = "checkBoxLedTest";
+            this.checkBoxLedTest.Size = new System.Drawing.Size(68, 24);
+            this.checkBoxLedTest.TabIndex = 1;
+            this.checkBoxLedTest.Text = "On";
+            this.checkBoxLedTest.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.checkBoxLedTest.UseVisualStyleBackColor = true;
+            // 
+            // UserControlLedAB
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.BackColor = System.Drawing.Color.White;
+            this.Controls.Add(this.panel1);
+            this.Name = "UserControlLedAB";
+            this.Size = new System.Drawing.Size(244, 287);
+            this.groupBoxLedSelect.ResumeLayout(false);
+            this.groupBoxLedSelect.PerformLayout();
+            this.panel1.ResumeLayout(false);
+            this.groupBoxLedTest.ResumeLayout(false);
+            this.ResumeLayout(false);
+
+        }
+        #endregion
+
+        private System.Windows.Forms.GroupBox groupBoxLedSelect;
+        private System.Windows.Forms.Panel panel1;
+        private System.Windows.Forms.CheckBox checkBoxGroupB;
+        private System.Windows.Forms.CheckBox checkBoxGroupA;
+        private System.Windows.Forms.GroupBox groupBoxLedTest;
+        public System.Windows.Forms.CheckBox checkBoxLedTest;
+        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label label1;
+
+
+    }
+}
