@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using de.belderio.HORST.Controls.LEDVisualization;
+using de.belderio.HORST.Controls.General;
 using System.Threading;
 using System.Globalization;
 
@@ -46,7 +46,7 @@ namespace de.belderio.HORST.Controls.General
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(KMessageBox));
 			this.panelIcon = new System.Windows.Forms.Panel();
-			this.staticLED = new de.belderio.HORST.Controls.LEDVisualization.StaticLED();
+			this.staticLED = new de.belderio.HORST.Controls.General.StaticLED();
 			this.labelMessage = new System.Windows.Forms.Label();
 			this.panelButtons = new System.Windows.Forms.Panel();
 			this.buttonOk = new System.Windows.Forms.Button();

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
-using de.belderio.HORST.IniFile;
+using de.belderio.VideoLibrary.Helpers;
 using System.Reflection;
 
 namespace de.belderio.VPC14.VPC_Premset

@@ -14,7 +14,7 @@ using System.Runtime.InteropServices;
 
 using de.belderio.VideoLibrary.Common;
 using de.belderio.HORST.Controls.General;
-using de.belderio.HORST.IniFile;
+using de.belderio.VideoLibrary.Helpers;
 using de.belderio.VPC14.Image;
 
 namespace de.belderio.VPC14.VPC_Premset

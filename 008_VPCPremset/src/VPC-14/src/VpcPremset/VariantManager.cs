@@ -7,7 +7,7 @@ using System.Globalization;
 using System.Threading;
 using System.Collections.Generic;
 using System.IO;
-using de.belderio.HORST.IniFile;
+using de.belderio.VideoLibrary.Helpers;
 using de.belderio.HORST.Controls.General;
 using de.belderio.VideoLibrary.Common;
 
@@ -522,7 +522,7 @@ namespace de.belderio.VPC14.VPC_Premset
                         else
                         {
                             TempFileCollection tempFileCollection = new TempFileCollection();
-                            int posBackslash = tempFileCollection.BasePath.LastIndexOf('\\');
+                            int posBackslash = tempFileCollection.BasePath.LastIndexOf(Path.DirectorySeparatorChar);
                             folder = tempFileCollection.BasePath.Substring(0, posBackslash) + "\\";
                         }
                         ReadIniFileEvent(this, new IniFileNameEventArgs(Path.Combine(folder, fieldID + ".ini")));
@@ -848,7 +848,7 @@ namespace de.belderio.VPC14.VPC_Premset
             {
                 bool retValue;
                 TempFileCollection tempFileCollection = new TempFileCollection();
-                int posBackslash = tempFileCollection.BasePath.LastIndexOf('\\');
+                int posBackslash = tempFileCollection.BasePath.LastIndexOf(Path.DirectorySeparatorChar);
                 tempFolder = tempFileCollection.BasePath.Substring(0, posBackslash) + "\\";
 
                 if (!Directory.Exists(databaseFolder))
