@@ -26,6 +26,27 @@ namespace de.belderio.VideoLibrary.Common
     }
 
     [Serializable]
+    public struct KArea
+    {
+        public KPosition start;
+        public KPosition end;
+    }
+
+    [Serializable]
+    public struct KBinningHV
+    {
+        public byte hBinning;
+        public byte vBinning;
+    }
+
+    [Serializable]
+    public struct KPublicKey
+    {
+        public byte[] Exponent;
+        public byte[] Modulus;
+    }
+
+    [Serializable]
     public struct KRgb
     {
         public byte red;

@@ -15,7 +15,8 @@ namespace de.belderio.VideoLibrary.Preview
     {
         GDI,
         DirectDraw,
-        Direct3D
+        Direct3D,
+        VideoMixing
     }
 
 }

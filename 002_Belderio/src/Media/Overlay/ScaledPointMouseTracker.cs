@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using HORST;
 using de.belderio.IMedia.Renderer;
 
 namespace de.belderio.Media.Overlay

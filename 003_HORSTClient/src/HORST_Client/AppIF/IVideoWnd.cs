@@ -35,7 +35,13 @@ namespace de.belderio.IMedia.Renderer
     Normal,
     Twofold,
     Scale,
-    Fourfold
+    Fourfold,
+    HALF = Half, SMALL = Half, OneToOne = Half, x2 = Half,
+    ONE_TO_ONE = Normal, ORIGINAL_SIZE = Normal, OneToOneAndIdependence = Normal, x1 = Normal,
+    DOUBLE = Twofold, DOUBLE_SIZE = Twofold, TwoToOne = Twofold, x0_5 = Twofold,
+    QUAD = Fourfold, QUAD_SIZE = Fourfold, FourToOne = Fourfold, x0_25 = Fourfold,
+    SCALE = Scale, SHRINK = Scale, Fit = Scale, BestFit = Scale, VDM_SCALEFIT = Scale, Zoom = Scale, Aspect = Scale,
+    RELATIVE_RATIO_PRESERVING = Scale, UNCHANGED = Scale
   }
 
   public class VideoDisplayModeEventArgs : EventArgs

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using HORST;
 using de.belderio.IMedia.Renderer;
 
 namespace de.belderio.Media.Overlay.BitmapOverlay

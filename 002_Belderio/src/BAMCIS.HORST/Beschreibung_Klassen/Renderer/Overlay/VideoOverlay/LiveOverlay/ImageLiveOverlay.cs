@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using System.Xml.Serialization;
-using de.belderio.Utils.Overlay;
 using de.belderio.IMedia.Renderer;
 
 namespace de.belderio.Media.Overlay.LiveOverlay
@@ -84,6 +83,16 @@ namespace de.belderio.Media.Overlay.LiveOverlay
         {
             base.ControlSizeChanged();
 
+        }
+
+        public override void mouseTracker_ScaledMouseMovedEvent(object sender, MouseEventArgs args)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        public override void mouseTracker_ScaledMouseDownEvent(object sender, MouseEventArgs args)
+        {
+            throw new System.NotSupportedException();
         }
     }
 }
