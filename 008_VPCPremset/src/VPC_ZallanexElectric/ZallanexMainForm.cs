@@ -42,6 +42,7 @@ namespace de.belderio.VPC14.VPC_Premset
 			int LogicalScreenHeight = GetDeviceCaps(desktop, (int)DeviceCap.VERTRES);
 			int PhysicalScreenHeight = GetDeviceCaps(desktop, (int)DeviceCap.DESKTOPVERTRES);
 			int LogicalScreenWidth = GetDeviceCaps(desktop, (int)DeviceCap.LOGPIXELSX);
+			g.ReleaseHdc(desktop);
 			float ScreenScalingFactor = (float)PhysicalScreenHeight / (float)LogicalScreenHeight;
 			float ScaleFactor1 = LogicalScreenWidth / 96.0f;
 			float ScaleFactor2 = Math.Max(ScreenScalingFactor, ScaleFactor1);
