@@ -46,7 +46,7 @@ namespace de.belderio.HORST
 
     public class DynamicAssemblyCaller
     {
-        List<AdditionalHorstUserControl> additionalHorstUserControlList;
+        List<AdditionalHorstUserControl> additionalHorstUserControlList = new List<AdditionalHorstUserControl>();
 
         public DynamicAssemblyCaller() { }
 
