@@ -347,7 +347,7 @@ namespace de.belderio.VPC14.VPC_Premset
 								}
 								else if (cameraID.Length == 2)
 								{
-									int idx = vpcIndex[0];
+									throw new Exception("Wrong combination of Cubicles connected. Reconnect Cameras in the correct Cubicle and restart Application.");
 
 									if (cameraID[vpcIndex[0]] == null)
 									{
@@ -2289,12 +2289,18 @@ namespace de.belderio.VPC14.VPC_Premset
 						tableLayoutPanelCamera1.RowStyles.RemoveAt(0);
 						tableLayoutPanelCamera1.RowStyles.Insert(0, new RowStyle(SizeType.Absolute, 28));
 
-						tableLayoutPanelCamera1.RowStyles.RemoveAt(2);
+						if (tableLayoutPanelCamera1.RowStyles.Count > 2)
+						{
+							tableLayoutPanelCamera1.RowStyles.RemoveAt(2);
+						}
 
 						tableLayoutPanelCamera2.RowStyles.RemoveAt(0);
 						tableLayoutPanelCamera2.RowStyles.Insert(0, new RowStyle(SizeType.Absolute, 28));
 
-						tableLayoutPanelCamera2.RowStyles.RemoveAt(2);
+						if (tableLayoutPanelCamera2.RowStyles.Count > 2)
+						{
+							tableLayoutPanelCamera2.RowStyles.RemoveAt(2);
+						}
 
 						labelTag2[index].Visible = false;
 
