@@ -544,7 +544,7 @@ namespace de.belderio.VPC14
             get
             {
                 if (vpc1_4_1_0 != null)
-                    return vpc1_4_1_0.cameraSerialNumberGet();
+                    return vpc1_4_1_0.CameraFirmwareVersionGet();
                 else
                     throw new Exception("no camera connected");
             }
@@ -968,7 +968,7 @@ namespace de.belderio.VPC14
             get
             {
                 if (vpc1_4_1_0 != null)
-                    return (byte)vpc1_4_1_0.LED_PSC0_Get();
+                    return (byte)vpc1_4_1_0.LED_PSC1_Get();
                 else
                     throw new Exception("no camera connected");
             }

@@ -16,9 +16,6 @@ using de.belderio.VideoLibrary.Helpers;
 namespace de.belderio.VPC14.Image
 {
     // ----------------------------------- Ereignisse ----------------------------------------------
-    public delegate void RoaChangedEventHandler(object sender, RoaChangedEventArgs args);
-    public delegate void ReticleChangedEventHandler(object sender, ReticleChangedEventArgs args);
-    public delegate void CameraPlugEventHandler(object sender, CameraPlugEventArgs args);
     // ----------------------------------- Klasse: UserControlImage --------------------------------
     /// <summary>
     /// User Control to display an image of the camera
@@ -967,8 +964,8 @@ namespace de.belderio.VPC14.Image
                     Logger.Write(this.GetType().Name, "getCameraROIBounds: " + camRoa[0].ToString() + ", " + camRoa[1].ToString() + ", " + camRoa[2].ToString() + ", " + camRoa[3].ToString());
                     if (camRoa[0] < vpcComponent.CamParams.MinRoa.Y || camRoa[0] > vpcComponent.CamParams.MaxRoa.Y ||
                         camRoa[1] < vpcComponent.CamParams.MinRoa.X || camRoa[1] > vpcComponent.CamParams.MaxRoa.X ||
-                        camRoa[2] < vpcComponent.CamParams.MinRoa.Width || camRoa[0] > vpcComponent.CamParams.MaxRoa.Width ||
-                        camRoa[3] < vpcComponent.CamParams.MinRoa.Height || camRoa[0] > vpcComponent.CamParams.MaxRoa.Height)
+                        camRoa[2] < vpcComponent.CamParams.MinRoa.Width || camRoa[2] > vpcComponent.CamParams.MaxRoa.Width ||
+                        camRoa[3] < vpcComponent.CamParams.MinRoa.Height || camRoa[3] > vpcComponent.CamParams.MaxRoa.Height)
                     {
                         throw new Exception("Wrong ROA Size!");
                     }

@@ -4,8 +4,6 @@ namespace de.belderio.VPC14.Controls
     using System.ComponentModel;
     using System.Windows.Forms;
 
-    using de.belderio.VPC14.Component;
-    using de.belderio.VPC14.Class;
     using de.belderio.VideoLibrary.Common;
 
     public partial class UserControlParams_SEPremset : UserControl

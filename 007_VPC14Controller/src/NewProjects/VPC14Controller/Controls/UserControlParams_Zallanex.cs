@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.ComponentModel;
-using de.belderio.VideoLibrary.Interfaces;
 using de.belderio.VideoLibrary.Common;
 using de.belderio.VPC14;
 

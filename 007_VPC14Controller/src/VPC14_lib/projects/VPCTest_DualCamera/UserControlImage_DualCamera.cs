@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using System.Runtime.InteropServices;
+using de.belderio.Media;
 using de.belderio.Media.Overlay;
 using de.belderio.Media.Overlay.BitmapOverlay;
 using de.belderio.VideoLibrary.Common;
@@ -439,7 +440,7 @@ namespace de.belderio.VPC14.Image
 
 		#endregion
 
-		public void SaveImage(ref de.belderio.VPC14.Image.AppParams parameter) 
+		public void SaveImage(ref de.belderio.VPC14.AppParams parameter) 
 		{
 
             byte[,] dataByte = null;
@@ -860,8 +861,8 @@ namespace de.belderio.VPC14.Image
                     Logger.Write("UserControlImage", "getCameraROIBounds: " + bounds[0].ToString() + ", " + bounds[1].ToString() + ", " + bounds[2].ToString() + ", " + bounds[3].ToString(), LogStatus.DEBUG);
                     if (    bounds[0] < this.vpcComponent.CamParams.MinRoa.Y || bounds[0] > this.vpcComponent.CamParams.MaxRoa.Y
                         ||  bounds[1] < this.vpcComponent.CamParams.MinRoa.X || bounds[1] > this.vpcComponent.CamParams.MaxRoa.X
-                        ||  bounds[2] < this.vpcComponent.CamParams.MinRoa.Width || bounds[0] > this.vpcComponent.CamParams.MaxRoa.Width
-                        ||  bounds[3] < this.vpcComponent.CamParams.MinRoa.Height || bounds[0] > this.vpcComponent.CamParams.MaxRoa.Height)
+                        ||  bounds[2] < this.vpcComponent.CamParams.MinRoa.Width || bounds[2] > this.vpcComponent.CamParams.MaxRoa.Width
+                        ||  bounds[3] < this.vpcComponent.CamParams.MinRoa.Height || bounds[3] > this.vpcComponent.CamParams.MaxRoa.Height)
                     {
                         throw new System.Exception("Wrong ROA Size!");
                     }

@@ -20,15 +20,6 @@ namespace de.belderio.HORST
     public int jpgQuality;
   }
 
-  /// <summary>
-  /// global parameters for engine  handling
-  /// use: EngineParam engineParam;
-  /// </summary>
-  public struct EngineParam
-  {
-    public int overlayOption;
-    public int jpegQuality;
-  }
   #endregion
 
   #region global enums
@@ -87,5 +78,19 @@ namespace de.belderio.HORST
   {
     shiftLow = 0,
     shiftHigh = 1
+  }
+}
+
+// EngineParam is used by 007 as de.belderio.VideoLibrary.Acquire.EngineParam (BitmapToolbox)
+namespace de.belderio.VideoLibrary.Acquire
+{
+  /// <summary>
+  /// global parameters for engine  handling
+  /// use: EngineParam engineParam;
+  /// </summary>
+  public struct EngineParam
+  {
+    public int overlayOption;
+    public int jpegQuality;
   }
 }
