@@ -14,7 +14,13 @@ namespace de.belderio.IMedia.Statistic
     Profile,
 
     /// 2: Acquire Vectorscope data.
-    Vectorscope
+    Vectorscope,
+
+    /// Histogram: the counts of occurences of each value.
+    occurences = Histogram,
+
+    /// Histogram (the name StatsOptions uses).
+    Statistics = Histogram
   };
 
   ///<summary>This interface is used to enable manipulation

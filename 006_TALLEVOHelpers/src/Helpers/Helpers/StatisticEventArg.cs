@@ -6,24 +6,24 @@ namespace de.belderio.VideoLibrary.Helpers
 {
 	#region Delegates
 	/// <summary>
-	/// 
-	/// </summary>
-	/// <param name="sender"></param>
-	/// <param name="args"></param>
-	public delegate void ProfileLineEventHandler( object sender, ProfileLineEventArgs args );
-	/// <summary>
-	/// Delegate the clients will use to obtain ROA values.
-	/// </summary>
-	/// <param name="sender"></param>
-	/// <param name="args"></param>
-	public delegate void RectTrackerEventHandler( object sender, RectTrackerEventArgs args );
-	/// <summary>
 	/// Delegate the clients will use to obtain Statistic values.
 	/// </summary>
 	/// <param name="sender"></param>
 	/// <param name="args"></param>
 	public delegate void StatisticEventHandler( object sender, StatisticEventArgs args );
 	#endregion
+
+	/// <summary>
+	/// The color format of the frames a StatisticEngine works on.
+	/// </summary>
+	public class StatisticEventArgs : EventArgs
+	{
+		public readonly ColorFormat codec;
+		public StatisticEventArgs(ColorFormat cc)
+		{
+			this.codec = cc;
+		}
+	}
 
 	#region interfaces
 	/// <summary>

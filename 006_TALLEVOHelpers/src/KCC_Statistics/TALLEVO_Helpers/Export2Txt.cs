@@ -17,7 +17,7 @@ namespace de.belderio.VideoLibrary.Helpers {
         
         public static bool WriteItem(String fileName, String line, bool newLine) {
             try {
-                Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+                if (Path.GetDirectoryName(fileName) != "") Directory.CreateDirectory(Path.GetDirectoryName(fileName));
                 FileStream fs = new FileStream(fileName, FileMode.Append, FileAccess.Write, FileShare.None);
                 if (fs != null) {
                     StreamWriter sw = new StreamWriter(fs, Encoding.GetEncoding("ISO-8859-1"));

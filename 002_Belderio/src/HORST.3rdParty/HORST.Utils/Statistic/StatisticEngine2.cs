@@ -873,7 +873,7 @@ namespace de.belderio.HORST.Statistic
 				}
 				else
 				{
-					cx = width;
+					cx = width - 1;
 					cy = height - 1;
 				}
 			}

@@ -7,7 +7,7 @@ namespace de.belderio.HORST.Statistic
     //BaseStatistic implementiert das Statistikformat für ein Bild.
     //Die Statistik kann ein Histogramm wie bei der Helligkeitswertes
     //oder auch jede beliebige Abfolge von Zahlendarstellen
-    class BaseStatistic : IStatistic
+    class BaseStatistic : IStatistic, de.belderio.VideoLibrary.Helpers.IStatistic
     {
         #region private fields
         StatisticMode mode;
@@ -33,6 +33,14 @@ namespace de.belderio.HORST.Statistic
         {
             histogram = new uint[size];
             this.mode = mode;
+        }
+
+        /// <summary>
+        /// Konstruktor fuer die StatisticEngine (006) mit deren StatisticMode
+        /// </summary>
+        public BaseStatistic(int size, de.belderio.VideoLibrary.Helpers.StatisticMode mode)
+            : this(size, (StatisticMode)mode)
+        {
         }
         #endregion
 
@@ -70,7 +78,7 @@ namespace de.belderio.HORST.Statistic
                 if (!mean.HasValue && Count > 0) // Initialisierung
                 {
                     long mSum = 0; //die Summe der Helligkeitswerte Histogram[x]*x
-                    for (int i = 1; i < histogram.Length; i++)
+                    for (int i = 0; i < histogram.Length; i++)
                     {
                         if (mode == StatisticMode.occurences)
                             mSum += histogram[i] * i;
@@ -129,7 +137,7 @@ namespace de.belderio.HORST.Statistic
                     long mSum = 0; //die Summe der Helligkeitswerte Histogram[x]*x
                     long wpSum = 0; //die Summe der Quadrate der Helligkeitswerte Histogram[x]*x*x oder eben Histogram[x]*(Histogram[x)
 
-                    for (int i = 1; i < histogram.Length; i++)
+                    for (int i = 0; i < histogram.Length; i++)
                     {
                         if (mode == StatisticMode.occurences)
                         {

@@ -1,4 +1,5 @@
 using System;
+using de.belderio.HORST.Statistic;
 
 namespace de.belderio.VideoLibrary.Helpers {
     public partial class StatisticEngine : IRawDataCallback {
@@ -455,6 +456,10 @@ namespace de.belderio.VideoLibrary.Helpers {
                 y = 0;
                 cx = width;
                 cy = height;
+                if (statMode != StatisticMode.Histogram) {
+                    cx = width - 1;
+                    cy = height - 1;
+                }
             }
 
             if (x + cx > width) return -1;

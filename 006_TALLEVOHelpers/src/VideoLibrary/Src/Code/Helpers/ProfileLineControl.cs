@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.ComponentModel;
 using System.Windows.Forms;
-using KronLib.Classes;
 
 namespace de.belderio.VideoLibrary.Helpers 
 {

@@ -3,7 +3,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using de.belderio.IMedia.Source;
 using de.belderio.IMedia.Statistic;
-using de.belderio.HORST.UserControls.Histogram;
+using de.belderio.HORST.UserControls;
+using static de.belderio.HORST.UserControls.Histogram;
 
 namespace de.belderio.HORST.Statistic
 {
