@@ -1,9 +1,11 @@
 using System;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using de.belderio.HORST.Statistic;
 using de.belderio.HORST.UserControls;
 using de.belderio.IMedia.Source;
+using de.belderio.Resources;
 using Xunit;
 using HS = de.belderio.IMedia.Statistic;
 using VL = de.belderio.VideoLibrary.Helpers;
@@ -145,6 +147,30 @@ namespace VPC_Premset.Tests
                 Assert.Equal(30, view.Min);
                 Assert.Equal(120, view.Max);
                 Assert.Equal(75, view.Mean, 6);
+            }
+        }
+
+        [Fact]
+        public void StatsOptions_NamesTheChannelsAndShowsTheValuesOfTheFrame()
+        {
+            StatisticEngine2 engine = new StatisticEngine2(null);
+            using (StatsHistogram view = new StatsHistogram())
+            using (StatsOptions options = new StatsOptions())
+            {
+                view.StatsEngine = engine;
+                options.StatsHistogram = view;
+                Assert.NotEqual(IntPtr.Zero, options.Handle);
+                options.Active = true;
+                byte[] frame = RgbFrame();
+                Feed(frame, p => engine.RawDataCB(2, 2, (int)EnumPixelFormat.PF_24_RGB, p, frame.Length));
+                Application.DoEvents();
+
+                TabControl tabs = (TabControl)options.Controls.Find("tabControl1", true)[0];
+                Assert.Equal(new[] { StringTable.red, StringTable.green, StringTable.blue },
+                    tabs.TabPages.Cast<TabPage>().Select(t => t.Text).ToArray());
+                Assert.Equal("10", options.Controls.Find("labelCurrentMin", true)[0].Text);
+                Assert.Equal("100", options.Controls.Find("labelCurrentMax", true)[0].Text);
+                options.Active = false;
             }
         }
     }

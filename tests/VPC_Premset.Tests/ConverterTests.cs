@@ -1,0 +1,36 @@
+using System.Drawing;
+using System.Runtime.InteropServices;
+using de.belderio.HORST;
+using Xunit;
+
+namespace VPC_Premset.Tests
+{
+    // Job 15: an image converter turns a raw frame into bitmap pixels.
+    public class ConverterTests
+    {
+        [Fact]
+        public void YuvImageConverter_TurnsAYuy2FrameIntoRgbPixels()
+        {
+            // 8x2 YUY2: row 0 all red (Y 81, U 90, V 240), row 1 white/black pairs (Y 235 / 16, U = V = 128)
+            byte[] frame = new byte[32];
+            for (int i = 0; i < 16; i += 4)
+            {
+                frame[i] = 81; frame[i + 1] = 90; frame[i + 2] = 81; frame[i + 3] = 240;
+                frame[16 + i] = 235; frame[17 + i] = 128; frame[18 + i] = 16; frame[19 + i] = 128;
+            }
+            YuvImageConverter converter = new YuvImageConverter();
+            GCHandle h = GCHandle.Alloc(frame, GCHandleType.Pinned);
+            try { converter.SetImageData(h.AddrOfPinnedObject(), frame.Length, 8, 2); }
+            finally { h.Free(); }
+
+            Bitmap bmp = converter.GetImage();
+            Assert.Equal(new Size(8, 2), bmp.Size);
+            for (int x = 0; x < 8; x++)
+            {
+                Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), bmp.GetPixel(x, 0).ToArgb());
+                Color expected = x % 2 == 0 ? Color.White : Color.Black;
+                Assert.Equal(expected.ToArgb(), bmp.GetPixel(x, 1).ToArgb());
+            }
+        }
+    }
+}
