@@ -150,6 +150,32 @@ namespace VPC_Premset.Tests
             }
         }
 
+        class Bar : SingleTrackBar
+        {
+            public void Drag(int from, int to)
+            {
+                OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, from, 13, 0));
+                OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, to, 13, 0));
+                OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, to, 13, 0));
+            }
+        }
+
+        [Fact]
+        public void SingleTrackBar_ThumbDraggedByTheMouseSetsTheValue()
+        {
+            using (Bar bar = new Bar())
+            {
+                bar.Size = new System.Drawing.Size(116, 26);    // track 8 ... 108 for 0 ... 100
+                int changes = 0;
+                bar._ValueChanged += (s, e) => changes++;
+                bar.Drag(110, 58);
+                Assert.Equal(50, bar._Value);
+                Assert.Equal(1, changes);
+                bar.Drag(30, 90);                                 // not on the thumb
+                Assert.Equal(50, bar._Value);
+            }
+        }
+
         [Fact]
         public void StatsOptions_NamesTheChannelsAndShowsTheValuesOfTheFrame()
         {
