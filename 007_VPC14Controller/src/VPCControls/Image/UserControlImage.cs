@@ -60,7 +60,7 @@ namespace de.belderio.VPC14.Image
         private Color[] reticleColor = new Color[2];
         private OverlayPenStyle[] reticleStyle = new OverlayPenStyle[2];
         private OverlayPenWidth[] reticleWidth = new OverlayPenWidth[2];
-        private int[] reticleIndex = new int[2];
+        private int[] reticleIndex = new int[] { -1, -1 };
 
         private double callbackTimeStamp = 0; // entspricht lastAcquisition
         private double framesPerSecond = 0;

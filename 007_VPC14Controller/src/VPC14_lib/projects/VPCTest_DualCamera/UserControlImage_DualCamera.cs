@@ -142,7 +142,7 @@ namespace de.belderio.VPC14.Image
         OverlayPenStyle[] reticleStyle = new OverlayPenStyle[2];
         OverlayPenWidth[] reticleWidth = new OverlayPenWidth[2];
         int rectIndex = -1;
-        int[] reticleIndex = new int[2];
+        int[] reticleIndex = new int[] { -1, -1 };
 
 		double callbackTimeStamp;
 		double framesPerSecond;
