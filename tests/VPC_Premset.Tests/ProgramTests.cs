@@ -1,14 +1,84 @@
 using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using de.belderio.VideoLibrary.Helpers;
+using de.belderio.VPC14;
+using de.belderio.VPC14.Image;
 using de.belderio.VPC14.VPC_Premset;
 using Xunit;
 
 namespace VPC_Premset.Tests
 {
+	// The program's start (issue 5): password, ini files, tank variants, main form with live images, camera parameters.
+	[Collection("VPC_CAMERAS")]
 	public class ProgramTests
 	{
 		static List<TankVariant> Variants()
 		{
 			return new List<TankVariant> { new TankVariant("TAG1_V001", "630A"), new TankVariant("TAG1_V001", "1200A_CAM1"), new TankVariant("TAG1_V001", "1200A_CAM2") };
+		}
+
+		[Fact]
+		public void PasswordOfTheIniFilePicksTheProcessAndAWrongOneGivesNoType()
+		{
+			using (new ProgramRun())
+			{
+				string[] passwords = { "parameter", "production", "service", "verification", "user", "Parameter", "" };
+				ProcessType[] expected = { ProcessType.Parameter, ProcessType.Production, ProcessType.Service, ProcessType.Verification, ProcessType.User, ProcessType.NoType, ProcessType.NoType };
+				for (int i = 0; i < passwords.Length; i++)
+				{
+					using (PremsetPasswordDialog dialog = new PremsetPasswordDialog("VPC_Premset"))
+					{
+						dialog.Show();
+						ProgramRun.Find<TextBox>(dialog, "textBoxPassword").Text = passwords[i];
+						ProgramRun.Find<Button>(dialog, "buttonOK").PerformClick();
+						Assert.Equal(expected[i], dialog.ProcessType);
+					}
+				}
+				using (PremsetPasswordDialog dialog = new PremsetPasswordDialog("NoSuchProgram"))
+				{
+					dialog.Show();
+					ProgramRun.Find<TextBox>(dialog, "textBoxPassword").Text = "user";
+					ProgramRun.Find<Button>(dialog, "buttonOK").PerformClick();
+					Assert.Equal(ProcessType.NoType, dialog.ProcessType);
+				}
+			}
+		}
+
+		[Fact]
+		public void WrongPasswordThreeTimesClosesTheProgram()
+		{
+			using (ProgramRun run = new ProgramRun("SN4001,630A"))
+			{
+				Assert.False(run.Start("guess"));
+				Assert.Equal(new[] { "Wrong Password", "Wrong Password", "Wrong Password" }, run.Messages.ToArray());
+			}
+		}
+
+		[Fact]
+		public void InifileReadsAndWritesSectionsKeysAndLists()
+		{
+			string file = Path.GetTempFileName();
+			Inifile ini = new Inifile();
+			Assert.True(ini.Open(file, Inifile.Modes.Overwrite));
+			ini.WriteString("TAG1_V001", "Types", "630A; 1200A_CAM1;1200A_CAM2");
+			ini.WriteInt("Logger", "level", 2);
+			ini.WriteDouble("LiveImage", "Timeout", 1.25, 1);
+			ini.Close();
+
+			Assert.True(ini.Open(file, Inifile.Modes.Read));
+			Assert.Equal("630A", ini.ReadMultiString("TAG1_V001", "Types", 1, ""));
+			Assert.Equal("1200A_CAM1", ini.ReadMultiString("TAG1_V001", "Types", 2, "").Trim());
+			Assert.Equal("1200A_CAM2", ini.ReadMultiString("TAG1_V001", "Types", 3, ""));
+			Assert.Equal("", ini.ReadMultiString("TAG1_V001", "Types", 4, ""));
+			Assert.Equal("x", ini.ReadMultiString("TAG1_V002", "Types", 1, "x"));
+			Assert.Equal(2, ini.ReadInt("Logger", "level", -99));
+			Assert.Equal(-99, ini.ReadInt("Settings", "level", -99));
+			Assert.Equal(1.3, ini.ReadDouble("LiveImage", "Timeout", 0), 6);
+			ini.Close();
+			File.Delete(file);
+			Assert.False(ini.Open(file, Inifile.Modes.Read));
 		}
 
 		[Fact]
@@ -45,6 +115,60 @@ namespace VPC_Premset.Tests
 			Assert.Null(manager.GetVariantFromProductNumber("8DA1000-9ZZ99"));
 			Assert.Equal("REF0630A", manager.GetReferenceNumberFromTank("630A"));
 			Assert.Null(manager.GetReferenceNumberFromTank("1200A_CAM2"));
+		}
+
+		[Fact]
+		public void MainFormInUserProcessShowsTheLiveImagesOfBothCamerasAndExitStopsThem()
+		{
+			using (ProgramRun run = new ProgramRun("SN5002,1200A_CAM2 4711", "SN5001,1200A_CAM1 4711"))
+			{
+				run.DatabaseZip("1200A_CAM1");
+				run.DatabaseZip("1200A_CAM2");
+
+				Assert.True(run.Start("user"));
+				Assert.Empty(run.Messages);
+				Assert.Equal("View Port Camera Premset - User Module", run.Form.Text);
+				UserControlImage_DualCamera[] images = run.Field<UserControlImage_DualCamera[]>("userControlImage");
+				run.WaitFor(delegate { return images[0].Bitmap != null && images[1].Bitmap != null; });
+				Assert.Equal(new Size(320, 240), images[1].Bitmap.Size);
+				Assert.Equal("Camera ID = 1200A_CAM1", run.Field<Label[]>("labelTag1")[0].Text);
+				Assert.Equal("Camera ID = 1200A_CAM2", run.Field<Label[]>("labelTag1")[1].Text);
+				Assert.Equal("Closed 1200A_CAM1", run.Field<Label>("labelConnect").Text);
+				Assert.NotNull(run.Field<PictureBox>("pictureBoxGround").Image);
+
+				run.Form.Close();
+				Assert.True(run.Form.IsDisposed);
+				Assert.Empty(run.Messages);
+			}
+		}
+
+		[Fact]
+		public void CameraParametersWindowChangesTheGainOfTheCameraAndSavesItsImage()
+		{
+			using (ProgramRun run = new ProgramRun("SN5101,630A 4712"))
+			{
+				run.DatabaseZip("630A");
+				run.SaveFileName = Path.Combine(Path.GetTempPath(), "ProgramTests_SavedImage.png");
+				File.Delete(run.SaveFileName);
+				Assert.True(run.Start("user"));
+
+				ProgramRun.Find<Button>(run.Form, "buttonCameraParams1").PerformClick();
+				CamParamManager camParams = run.Field<CamParamManager[]>("camParamsManagerForm")[0];
+				Assert.True(camParams.Visible);
+				ProgramRun.Find<TrackBar>(camParams, "trackBarGain").Value = 40;
+				Assert.Equal(40, run.Field<VPC14Component_DualCamera[]>("vpcComponent")[0].Vpc1_4_1_0.Gain_RegValue);
+
+				ProgramRun.Find<Button>(camParams, "buttonSaveImage").PerformClick();
+				Assert.True(File.Exists(run.SaveFileName));
+				using (Bitmap saved = new Bitmap(run.SaveFileName))
+					Assert.Equal(new Size(320, 240), saved.Size);
+				File.Delete(run.SaveFileName);
+
+				camParams.Close();
+				Assert.False(camParams.Visible);
+				Assert.False(camParams.IsDisposed);
+				Assert.Empty(run.Messages);
+			}
 		}
 	}
 }

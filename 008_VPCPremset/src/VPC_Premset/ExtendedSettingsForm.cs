@@ -71,11 +71,20 @@ namespace de.belderio.VPC14.VPC_Premset
                 GroupBox groupBox = new GroupBox();
                 groupBox.Text = (image == 0) ? "Connect Image" : "Ground Image";
                 groupBox.Location = new Point(12 + image * 452, 12);
-                groupBox.Size = new Size(440, 320);
+                groupBox.Size = new Size(440, 335);
+                string[] headers = { "Position X", "Position Y" };
+                for (int k = 0; k < 2; k++)
+                {
+                    Label header = new Label();
+                    header.Text = headers[k];
+                    header.Location = new Point(250 + k * 95, 18);
+                    header.Size = new Size(85, 18);
+                    groupBox.Controls.Add(header);
+                }
 
                 for (int row = 0; row < rowNames.Length; row++)
                 {
-                    int y = 25 + row * 48;
+                    int y = 40 + row * 48;
                     Label label = new Label();
                     label.Text = rowNames[row];
                     label.Location = new Point(8, y + 4);
@@ -118,19 +127,19 @@ namespace de.belderio.VPC14.VPC_Premset
             }
 
             this.buttonSave = new Button();
-            this.buttonSave.Location = new Point(620, 342);
+            this.buttonSave.Location = new Point(620, 357);
             this.buttonSave.Size = new Size(130, 30);
             this.buttonSave.Text = "Save";
             this.buttonSave.Click += new EventHandler(this.buttonSave_Click);
             this.buttonClose = new Button();
-            this.buttonClose.Location = new Point(766, 342);
+            this.buttonClose.Location = new Point(766, 357);
             this.buttonClose.Size = new Size(130, 30);
             this.buttonClose.Text = "Close";
             this.buttonClose.Click += new EventHandler(this.buttonClose_Click);
             this.Controls.Add(this.buttonSave);
             this.Controls.Add(this.buttonClose);
 
-            this.ClientSize = new Size(908, 384);
+            this.ClientSize = new Size(908, 399);
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.MinimizeBox = false;

@@ -76,7 +76,7 @@ namespace de.belderio.VPC14.VPC_Premset
             // 
             this.AcceptButton = this.buttonOK;
             this.CancelButton = this.buttonCancel;
-            this.ClientSize = new Size(385, 145);
+            this.ClientSize = new Size(385, 175);
             this.ControlBox = false;
             this.Controls.Add(this.groupBoxProductNumber);
             this.Controls.Add(this.buttonOK);

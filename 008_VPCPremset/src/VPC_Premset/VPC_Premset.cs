@@ -84,7 +84,10 @@ namespace de.belderio.VPC14.VPC_Premset
 			
 			try
 			{
-				bmp.Save(fileName);
+				using (System.IO.FileStream png = System.IO.File.Create(fileName))
+				{
+					bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+				}
 				fs = System.IO.File.Open(fileName,System.IO.FileMode.Open);
 			
 				int fileLength = System.Convert.ToInt32(fs.Length);

@@ -873,7 +873,7 @@ namespace de.belderio.VPC14.VPC_Premset
 									{
 										string referenceNumber = manager.GetReferenceNumberFromTank(cameraID[vpcIndex[i]]);
 
-										if (!productNumberCode.Contains(referenceNumber))
+										if ((referenceNumber == null) || !productNumberCode.Contains(referenceNumber))
 										{
 											throw new Exception("Wrong Label scanned");
 										}
@@ -1429,7 +1429,7 @@ namespace de.belderio.VPC14.VPC_Premset
 
 					if (values.fieldID != "")
 					{
-						currentTank = new Tank(cameraID, tankVariantList);
+						currentTank = new Tank(new string[] { values.fieldID }, tankVariantList);
 
 						buttonCameraParams.Enabled = true;
 						buttonSetup.Enabled = true;
