@@ -233,7 +233,7 @@ namespace de.belderio.VideoLibrary
 
 		protected virtual void Dispose(bool disposing)
 		{			
-			if(!this.disposed && filterImpl != null && filterImpl.DsFilter != null)
+			if(!this.disposed && filterImpl != null && filterImpl.DsFilter != null && Marshal.IsComObject(filterImpl.DsFilter))
 			{
 				Marshal.FinalReleaseComObject(filterImpl.DsFilter);
 			}

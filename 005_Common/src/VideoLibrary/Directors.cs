@@ -450,8 +450,8 @@ namespace de.belderio.VideoLibrary
 		{
 			if(!this.disposed)
 			{
-				Marshal.FinalReleaseComObject(this.filterGraph);
-				Marshal.FinalReleaseComObject(this.graphBuilder);
+				if (Marshal.IsComObject(this.filterGraph)) Marshal.FinalReleaseComObject(this.filterGraph);
+				if (Marshal.IsComObject(this.graphBuilder)) Marshal.FinalReleaseComObject(this.graphBuilder);
 				rot.Dispose();
 			}
 			disposed = true;         

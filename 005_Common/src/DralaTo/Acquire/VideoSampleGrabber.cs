@@ -98,7 +98,7 @@ namespace de.belderio.VideoLibrary.Acquire
             Logger.Write("VideoSampleGrabber", " Start UpdateGraphState");
             base.UpdateGraphState(action);
 
-            if (action == DirectShowLibrary.GraphAction.BeforeConnect)
+            if (action == GraphAction.BeforeConnect)
             {
                 Logger.Write("VideoSampleGrabber", " UpdateGraphState: BeforeConnect");
 
@@ -130,7 +130,7 @@ namespace de.belderio.VideoLibrary.Acquire
                     }
                 }
             }
-            if (action == DirectShowLibrary.GraphAction.AfterConnect)
+            if (action == GraphAction.AfterConnect)
             {
                 Logger.Write("VideoSampleGrabber", " UpdateGraphState: AfterConnect");
 

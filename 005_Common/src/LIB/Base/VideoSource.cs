@@ -1,13 +1,12 @@
 using System.Collections.Generic;
 
 using DShow = DirectShowLibrary;
-using IMedia = de.belderio.IMedia.Renderer;
-using IRender = de.belderio.IMedia.Render;
 using de.belderio.VideoLibrary.Preview;
 using System.Windows.Forms;
 using de.belderio.VideoLibrary.Controls;
 
 namespace de.belderio.VideoLibrary.Source {
+    using IMedia = global::de.belderio.IMedia.Renderer;
     public class VideoSource : BaseFilterComposite, IVideoSource {
         BaseFilter smartTee;
         IFilter videoCaptureFilter;

@@ -3,10 +3,10 @@ using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Drawing.Imaging;
 
-using IMedia = de.belderio.IMedia.Renderer;
 using DShow = DirectShowLibrary;
 
 namespace de.belderio.VideoLibrary.Preview{
+	using IMedia = global::de.belderio.IMedia.Renderer;
 	internal class VMR9VideoRendererImpl : System.Windows.Forms.NativeWindow, IPreviewControl, IMedia.IVideoWnd, IFilterImp, IMedia.IVideoDisplayMode, IMedia.IOverlay, IMedia.IScrollable {
 
 		private IntPtr hDC = System.IntPtr.Zero;

@@ -1,7 +1,6 @@
 using System;
 
 using DShow = DirectShowLibrary;
-using IMedia = de.belderio.IMedia.Renderer;
 using System.Threading;
 using de.belderio.VideoLibrary.Preview;
 using System.IO.Ports;
@@ -9,6 +8,7 @@ using de.belderio.VideoLibrary.Controls;
 
 
 namespace de.belderio.VideoLibrary.Preview {
+    using IMedia = global::de.belderio.IMedia.Renderer;
     public class VideoRenderer : BaseFilter, IMedia.IVideoWnd, IMedia.IVideoDisplayMode, IPreviewControl, IVideoScaleMode {
         public IntPtr HWnd
         {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using DirectShowLibrary;
-using de.belderio.IMedia.Filter;
 using de.belderio.VideoLibrary.Common;
 
 namespace de.belderio.VideoLibrary.Preview
@@ -30,7 +29,7 @@ namespace de.belderio.VideoLibrary.Preview
         {
             if (rmode == VideoRendererMode.VideoMixing)
             {
-                vrFilter = new VideoRenderer() as IBaseFilter;
+                vrFilter = new VideoMixingRenderer9() as IBaseFilter;
             }
             else
             {

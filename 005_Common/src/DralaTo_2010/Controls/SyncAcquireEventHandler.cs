@@ -1,0 +1,4 @@
+namespace de.belderio.VideoLibrary.Acquire.Controls
+{
+	public delegate void SyncAcquireEventHandler(object sender, SyncAcquireEventArgs args);
+}

@@ -1,0 +1,4 @@
+namespace de.belderio.VideoLibrary.Acquire
+{
+	public delegate void AcquireEventHandler(object sender, AcquireEventArgs args);
+}

@@ -1,0 +1,4 @@
+namespace de.belderio.VideoLibrary
+{
+	public delegate void VideoFormatEventHandler(object sender, VideoFormatEventArgs args);
+}
