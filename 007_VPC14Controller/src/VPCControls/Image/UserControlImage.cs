@@ -16,9 +16,6 @@ using de.belderio.VideoLibrary.Helpers;
 namespace de.belderio.VPC14.Image
 {
     // ----------------------------------- Ereignisse ----------------------------------------------
-    public delegate void RoaChangedEventHandler(object sender, RoaChangedEventArgs args);
-    public delegate void ReticleChangedEventHandler(object sender, ReticleChangedEventArgs args);
-    public delegate void CameraPlugEventHandler(object sender, CameraPlugEventArgs args);
     // ----------------------------------- Klasse: UserControlImage --------------------------------
     /// <summary>
     /// User Control to display an image of the camera
@@ -63,7 +60,7 @@ namespace de.belderio.VPC14.Image
         private Color[] reticleColor = new Color[2];
         private OverlayPenStyle[] reticleStyle = new OverlayPenStyle[2];
         private OverlayPenWidth[] reticleWidth = new OverlayPenWidth[2];
-        private int[] reticleIndex = new int[2];
+        private int[] reticleIndex = new int[] { -1, -1 };
 
         private double callbackTimeStamp = 0; // entspricht lastAcquisition
         private double framesPerSecond = 0;
@@ -967,8 +964,8 @@ namespace de.belderio.VPC14.Image
                     Logger.Write(this.GetType().Name, "getCameraROIBounds: " + camRoa[0].ToString() + ", " + camRoa[1].ToString() + ", " + camRoa[2].ToString() + ", " + camRoa[3].ToString());
                     if (camRoa[0] < vpcComponent.CamParams.MinRoa.Y || camRoa[0] > vpcComponent.CamParams.MaxRoa.Y ||
                         camRoa[1] < vpcComponent.CamParams.MinRoa.X || camRoa[1] > vpcComponent.CamParams.MaxRoa.X ||
-                        camRoa[2] < vpcComponent.CamParams.MinRoa.Width || camRoa[0] > vpcComponent.CamParams.MaxRoa.Width ||
-                        camRoa[3] < vpcComponent.CamParams.MinRoa.Height || camRoa[0] > vpcComponent.CamParams.MaxRoa.Height)
+                        camRoa[2] < vpcComponent.CamParams.MinRoa.Width || camRoa[2] > vpcComponent.CamParams.MaxRoa.Width ||
+                        camRoa[3] < vpcComponent.CamParams.MinRoa.Height || camRoa[3] > vpcComponent.CamParams.MaxRoa.Height)
                     {
                         throw new Exception("Wrong ROA Size!");
                     }
