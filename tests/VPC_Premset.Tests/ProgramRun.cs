@@ -20,6 +20,7 @@ namespace VPC_Premset.Tests
 	{
 		public static readonly string Folder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "/Belderio";
 		public static readonly string Database = Folder + "/VpcDatabase/";
+		static readonly string LockFile = Folder + "/ProgramRun.lock";
 		static readonly string[] files = { "VPC_Premset.ini", "VPC_Premset_ProductNumbers.ini", "VPC_Premset_ProductReferenceNumbers.ini", "VpcDatabase" };
 
 		public readonly string CameraFile = Path.GetTempFileName();
@@ -31,8 +32,9 @@ namespace VPC_Premset.Tests
 
 		public ProgramRun(params string[] cameraLines)
 		{
-			Directory.CreateDirectory(aside);
 			Directory.CreateDirectory(Folder);
+			Lock();
+			Directory.CreateDirectory(aside);
 			foreach (string name in files)
 			{
 				if (File.Exists(Path.Combine(Folder, name)))
@@ -46,9 +48,36 @@ namespace VPC_Premset.Tests
 			foreach (string file in Directory.GetFiles(Path.Combine(data, "008_VPCPremset/data"), "VPC_Premset*.ini"))
 				File.Copy(file, Path.Combine(Folder, Path.GetFileName(file)));
 			Directory.CreateDirectory(Database);
+			File.Delete(Path.Combine(Path.GetTempPath(), "temp.zip"));   // a killed run's leftover stops every import (made with CreateNew)
 			Cameras(cameraLines);
 			driver.Interval = 100;
 			driver.Tick += Answer;
+		}
+
+		// one test run at a time uses the program's folder, also across test processes: the lock file names its process
+		static void Lock()
+		{
+			DateTime end = DateTime.Now.AddMinutes(5);
+			while (true)
+			{
+				try
+				{
+					using (FileStream stream = new FileStream(LockFile, FileMode.CreateNew))
+					{
+						byte[] id = System.Text.Encoding.ASCII.GetBytes(System.Diagnostics.Process.GetCurrentProcess().Id.ToString());
+						stream.Write(id, 0, id.Length);
+					}
+					return;
+				}
+				catch (IOException)
+				{
+				}
+				string owner = "";
+				try { owner = File.ReadAllText(LockFile); } catch (IOException) { }
+				if ((owner != "" && !Directory.Exists("/proc/" + owner)) || DateTime.Now > end)
+					File.Delete(LockFile);
+				Thread.Sleep(200);
+			}
 		}
 
 		public void Cameras(params string[] lines)
@@ -188,6 +217,7 @@ namespace VPC_Premset.Tests
 					Directory.Move(Path.Combine(aside, name), Path.Combine(Folder, name));
 			}
 			Directory.Delete(aside, true);
+			File.Delete(LockFile);
 		}
 	}
 }

@@ -127,11 +127,13 @@ namespace de.belderio.VPC14.VPC_Premset
             }
 
             this.buttonSave = new Button();
+            this.buttonSave.Name = "buttonSave";
             this.buttonSave.Location = new Point(620, 357);
             this.buttonSave.Size = new Size(130, 30);
             this.buttonSave.Text = "Save";
             this.buttonSave.Click += new EventHandler(this.buttonSave_Click);
             this.buttonClose = new Button();
+            this.buttonClose.Name = "buttonClose";
             this.buttonClose.Location = new Point(766, 357);
             this.buttonClose.Size = new Size(130, 30);
             this.buttonClose.Text = "Close";
