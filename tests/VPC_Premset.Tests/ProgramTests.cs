@@ -136,9 +136,15 @@ namespace VPC_Premset.Tests
 				Assert.Equal("Closed 1200A_CAM1", run.Field<Label>("labelConnect").Text);
 				Assert.NotNull(run.Field<PictureBox>("pictureBoxGround").Image);
 
+				run.Form.Size = new Size(900, 700);
+				Size size = run.Form.Size;
 				run.Form.Close();
 				Assert.True(run.Form.IsDisposed);
 				Assert.Empty(run.Messages);
+				Inifile settings = new Inifile();
+				Assert.True(settings.Open(ProgramRun.Folder + "/VPC_Premset.ini"));
+				Assert.Equal(size.Width, settings.ReadInt("Settings", "Size.Width", 0));
+				Assert.Equal(size.Height, settings.ReadInt("Settings", "Size.Height", 0));
 			}
 		}
 

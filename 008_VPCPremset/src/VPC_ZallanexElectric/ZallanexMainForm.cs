@@ -989,6 +989,17 @@ namespace de.belderio.VPC14.VPC_Premset
 		//--------------------------------------------------------------
 		private void MainForm_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
 		{
+			Inifile settingsContent = new Inifile();
+			if (settingsContent.Open(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Belderio\\" + appName + ".ini", Inifile.Modes.Write))
+			{
+				settingsContent.WriteInt("Settings", "Location.X", normalStateLocation.X);
+				settingsContent.WriteInt("Settings", "Location.Y", normalStateLocation.Y);
+				settingsContent.WriteInt("Settings", "Size.Width", normalStateSize.Width);
+				settingsContent.WriteInt("Settings", "Size.Height", normalStateSize.Height);
+				settingsContent.WriteInt("Settings", "WindowState", (int)WindowState);
+				settingsContent.Close();
+			}
+
 			if (vpcCameraManager == null)
 			{
 				return;
