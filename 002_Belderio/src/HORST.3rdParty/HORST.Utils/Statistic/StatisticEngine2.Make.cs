@@ -93,31 +93,11 @@ namespace de.belderio.HORST.Statistic
 			return new IStatistic[] { histR, histG, histB };
 		}
 
-		private unsafe IStatistic[] MakeBGR(int width, int height, 
+		private IStatistic[] MakeBGR(int width, int height, 
 			int codec, IntPtr pBuffer, int BufferLen)
 		{
-			IStatistic histB = new BaseStatistic(256, StatisticMode.Histogram);
-			IStatistic histG = new BaseStatistic(256, StatisticMode.Histogram);
-			IStatistic histR = new BaseStatistic(256, StatisticMode.Histogram);
-			int bytesPerPixel = (width * height * 4 <= BufferLen) ? 4 : 3;
-
-			fixed (uint* hpB = histB.Histogram, hpG = histG.Histogram, hpR = histR.Histogram)
-			{
-				byte* pb = (byte*)pBuffer;
-				uint* hB = hpB, hG = hpG, hR = hpR;
-				for (int yPos = y; yPos < y + cy; yPos++)
-				{
-					pb = (byte*)pBuffer + (yPos * width + x) * bytesPerPixel;
-					for (int xPos = x; xPos < x + cx; xPos++)
-					{
-						(*(hB + *(pb + 0)))++;
-						(*(hG + *(pb + 1)))++;
-						(*(hR + *(pb + 2)))++;
-						pb += bytesPerPixel;
-					}
-				}
-			}
-			return new IStatistic[] { histB, histG, histR };
+			IStatistic[] rgb = MakeRGB(width, height, codec, pBuffer, BufferLen);
+			return new IStatistic[] { rgb[2], rgb[1], rgb[0] };
 		}
 
 		//planar: the Y plane (width * height), then the U and the V plane (width/2 * height/2 each)
