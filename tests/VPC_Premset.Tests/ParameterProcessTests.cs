@@ -1,9 +1,12 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
+using de.belderio.Media.Overlay;
 using de.belderio.VideoLibrary.Helpers;
 using de.belderio.VPC14;
+using de.belderio.VPC14.Image;
 using de.belderio.VPC14.VPC_Premset;
 using Xunit;
 
@@ -52,6 +55,39 @@ namespace VPC_Premset.Tests
 				run.Field<VariantManager[]>("variantManagerForm")[0].LoadCameraParams();
 				Assert.Equal(240, Camera(run).ShutterRegValue);
 				Assert.True(ProgramRun.Find<Button>(run.Form, "buttonSetup").Enabled);
+				Assert.Empty(run.Messages);
+			}
+		}
+
+		// the user's drag of the camera image's rectangle, as the image's tracker reports it (in the image shown)
+		static void DragRectangle(VPC14Component_DualCamera camera, Rectangle rect)
+		{
+			typeof(UserControlImage_DualCamera).GetMethod("rectTracker_RectChangedEvent", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(camera.ImageControl, new object[] { null, new RectChangedEventArgs(rect) });
+		}
+
+		[Fact]
+		public void CameraParamsShowTheRectangleWhoseChangeBecomesTheCamerasRegionOfInterest()
+		{
+			using (ProgramRun run = StartWithVariant())
+			{
+				VPC14Component_DualCamera camera = run.Field<VPC14Component_DualCamera[]>("vpcComponent")[0];
+				ProgramRun.Find<Button>(run.Form, "buttonCameraParams").PerformClick();
+				Assert.True(camera.ShowRectangle);
+				run.Pump(400);
+				Assert.Equal(new Rectangle(1, 4, 748, 480), camera.CamParams.CurrentRoa);
+
+				DragRectangle(camera, new Rectangle(0, 0, 373, 480));
+				run.WaitFor(() => camera.CamParams.CurrentRoa == new Rectangle(1, 4, 373, 480));
+				PictureBox live = ProgramRun.Find<PictureBox>(camera.ImageControl, "pictureBoxImage");
+				run.WaitFor(() => live.Image != null && live.Image.Width == 373);
+				Bitmap frame = (Bitmap)live.Image;    // the stand-in's frames are equal along each diagonal
+				Assert.Equal(frame.GetPixel(40, 0), frame.GetPixel(0, 40));
+				DragRectangle(camera, new Rectangle(10, 20, 100, 50));
+				run.WaitFor(() => camera.CamParams.CurrentRoa == new Rectangle(11, 24, 100, 50));
+
+				ProgramRun.Find<Button>(run.Field<CamParamManager[]>("camParamsManagerForm")[0], "buttonClose").PerformClick();
+				Assert.False(camera.ShowRectangle);
 				Assert.Empty(run.Messages);
 			}
 		}

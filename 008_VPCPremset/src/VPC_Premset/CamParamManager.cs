@@ -9,6 +9,7 @@ namespace de.belderio.VPC14.VPC_Premset
     /// <summary>
     /// Camera parameters window of one camera: the 007 parameter controls bound to the camera's component,
     /// Save image, and (Parameter process) the default camera parameters of the variant manager.
+    /// While shown, the camera's image shows the ROI rectangle; a changed rectangle becomes the camera's ROI.
     /// Closing hides it.
     /// </summary>
     public class CamParamManager : Form
@@ -29,6 +30,8 @@ namespace de.belderio.VPC14.VPC_Premset
         private Button buttonSaveImage;
         private Button buttonDefaultParams;
         private Button buttonClose;
+        private Timer timerRoa;
+        private Rectangle trackerRoa;
 
         public CamParamManager(VariantManager variantManager, ProcessType processType)
         {
@@ -43,6 +46,7 @@ namespace de.belderio.VPC14.VPC_Premset
             this.buttonSaveImage = new Button();
             this.buttonDefaultParams = new Button();
             this.buttonClose = new Button();
+            this.timerRoa = new Timer();
             this.flowLayoutPanel.SuspendLayout();
             this.panelButtons.SuspendLayout();
             this.SuspendLayout();
@@ -71,6 +75,11 @@ namespace de.belderio.VPC14.VPC_Premset
             this.buttonClose.Size = new Size(110, 31);
             this.buttonClose.Text = "Close";
             this.buttonClose.Click += new EventHandler(this.buttonClose_Click);
+            // 
+            // timerRoa: a changed tracker rectangle goes to the camera once the mouse button is up
+            // 
+            this.timerRoa.Interval = 200;
+            this.timerRoa.Tick += new EventHandler(this.timerRoa_Tick);
             // 
             // panelButtons
             // 
@@ -105,6 +114,7 @@ namespace de.belderio.VPC14.VPC_Premset
             this.StartPosition = FormStartPosition.Manual;
             this.Text = "Camera Parameters";
             this.FormClosing += new FormClosingEventHandler(this.CamParamManager_FormClosing);
+            this.VisibleChanged += new EventHandler(this.CamParamManager_VisibleChanged);
             this.flowLayoutPanel.ResumeLayout(false);
             this.flowLayoutPanel.PerformLayout();
             this.panelButtons.ResumeLayout(false);
@@ -126,6 +136,8 @@ namespace de.belderio.VPC14.VPC_Premset
                 }
                 if (vpcComponent != null)
                 {
+                    vpcComponent.TrackerRectChanged -= new RoaChangedEventHandler(vpcComponent_TrackerRectChanged);
+                    timerRoa.Stop();
                     userControlParams.VpcComponent_DualCamera = null;
                     userControlColor.VpcComponent_DualCamera = null;
                     userControlFlip.VpcComponent_DualCamera = null;
@@ -133,11 +145,51 @@ namespace de.belderio.VPC14.VPC_Premset
                 vpcComponent = value;
                 if (vpcComponent != null)
                 {
+                    vpcComponent.TrackerRectChanged += new RoaChangedEventHandler(vpcComponent_TrackerRectChanged);
                     userControlParams.VpcComponent_DualCamera = vpcComponent;
                     userControlColor.VpcComponent_DualCamera = vpcComponent;
                     userControlFlip.VpcComponent_DualCamera = vpcComponent;
                     this.Text = "Camera Parameters " + (vpcComponent.CameraIndex + 1).ToString();
                 }
+            }
+        }
+
+        private void CamParamManager_VisibleChanged(object sender, EventArgs e)
+        {
+            if (Visible && vpcComponent != null)
+            {
+                vpcComponent.ShowRectangle = true;
+                timerRoa.Stop();    // shown, not changed
+            }
+        }
+
+        private void vpcComponent_TrackerRectChanged(object sender, RoaChangedEventArgs args)
+        {
+            if (args.showRoa && args.roa != trackerRoa)
+            {
+                trackerRoa = args.roa;
+                timerRoa.Start();
+            }
+        }
+
+        private void timerRoa_Tick(object sender, EventArgs e)
+        {
+            if (Control.MouseButtons != MouseButtons.None)
+            {
+                return;
+            }
+            timerRoa.Stop();
+            // the image reports the rectangle in the image shown plus (MinRoa - 1); the image shown starts at CurrentRoa
+            Rectangle roa = trackerRoa;
+            roa.Offset(vpcComponent.CamParams.CurrentRoa.X - vpcComponent.CamParams.MinRoa.X + 1,
+                vpcComponent.CamParams.CurrentRoa.Y - vpcComponent.CamParams.MinRoa.Y + 1);
+            try
+            {
+                vpcComponent.ChangeRoa(roa, true);
+            }
+            catch (Exception ex)
+            {
+                KMessageBox.Show(ex.Message, "Camera Parameters", KMessageBoxButtons.OK, KMessageBoxIcon.Error);
             }
         }
 

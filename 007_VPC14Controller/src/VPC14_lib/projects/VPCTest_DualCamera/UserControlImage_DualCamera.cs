@@ -1097,6 +1097,7 @@ namespace de.belderio.VPC14.Image
                     pDstArray[ptr + 2] = val;
                     ptr += 3;
                 }
+                ptr += dstData.Stride - 3 * Width;
             }
             outbitmap.UnlockBits(dstData);
         }

@@ -1004,7 +1004,7 @@ namespace de.belderio.VPC14.VPC_Premset
             // 
             // comboBoxVariant
             // 
-            this.comboBoxVariant.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
+            this.comboBoxVariant.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             this.comboBoxVariant.DropDownStyle = ComboBoxStyle.Simple;
             this.comboBoxVariant.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.comboBoxVariant.FormattingEnabled = true;
