@@ -5,11 +5,11 @@ using Xunit;
 
 namespace VPC_Premset.Tests
 {
-    // Job 15: an image converter turns a raw frame into bitmap pixels.
+    // Job 15: the image converters turn a raw frame into bitmap pixels.
     public class ConverterTests
     {
         [Fact]
-        public void YuvImageConverter_TurnsAYuy2FrameIntoRgbPixels()
+        public void YuvAndBmpImageConverters_TurnARawFrameIntoBitmapPixels()
         {
             // 8x2 YUY2: row 0 all red (Y 81, U 90, V 240), row 1 white/black pairs (Y 235 / 16, U = V = 128)
             byte[] frame = new byte[32];
@@ -31,6 +31,20 @@ namespace VPC_Premset.Tests
                 Color expected = x % 2 == 0 ? Color.White : Color.Black;
                 Assert.Equal(expected.ToArgb(), bmp.GetPixel(x, 1).ToArgb());
             }
+
+            // 8x2 grey ramp through the Bmp converter: an 8-bit grey bitmap of the values given
+            byte[] grey = new byte[16];
+            for (int i = 0; i < 16; i++)
+                grey[i] = (byte)(i * 17);
+            BmpImageConverter bmpConverter = new BmpImageConverter();
+            h = GCHandle.Alloc(grey, GCHandleType.Pinned);
+            try { bmpConverter.SetImageData(h.AddrOfPinnedObject(), grey.Length, 8, 2); }
+            finally { h.Free(); }
+
+            bmp = bmpConverter.Bitmap;
+            Assert.Equal(new Size(8, 2), bmp.Size);
+            for (int i = 0; i < 16; i++)
+                Assert.Equal(Color.FromArgb(i * 17, i * 17, i * 17).ToArgb(), bmp.GetPixel(i % 8, i / 8).ToArgb());
         }
     }
 }

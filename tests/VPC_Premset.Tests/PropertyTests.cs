@@ -7,7 +7,7 @@ namespace VPC_Premset.Tests
 	public class PropertyTests
 	{
 		[Fact]
-		public void UInt16PropertyKeepsItsRangeAndRaisesChangeOnce()
+		public void UInt16AndUInt32PropertiesKeepTheirRangeAndRaiseChangeOnce()
 		{
 			TALLEVO_UInt16 gain = new TALLEVO_UInt16("Gain", 10, 100, 20, 5);
 			string changed = null;
@@ -22,6 +22,12 @@ namespace VPC_Premset.Tests
 			Assert.Equal(1, events);
 			Assert.Throws<Exception>(() => gain.Current = 101);
 			Assert.Throws<Exception>(() => new TALLEVO_UInt16("Bad", 10, 100, 200, 1));
+
+			TALLEVO_UInt32 shutter = new TALLEVO_UInt32("Shutter", 1, 1000, 20);
+			shutter.PropertyChanged += delegate(object sender, TALLEVO_PropertyEventArgs args) { events++; };
+			shutter.Current = 500;
+			shutter.Current = 500;
+			Assert.Equal(2, events);
 		}
 
 		[Fact]

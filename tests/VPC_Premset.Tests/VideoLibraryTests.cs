@@ -146,6 +146,15 @@ namespace VPC_Premset.Tests
 				renderer.DisplayMode = VideoDisplayMode.Twofold;
 				Assert.Equal(VideoDisplayMode.Twofold, renderer.DisplayMode);
 				Assert.Equal(VideoDisplayMode.Twofold, shown);
+
+				// a live overlay drawn on the running renderer as LiveOverlayDrawer does: its Graphics is free to dispose after
+				// (under Mono, the finalizer's Dispose of a Graphics whose HDC is still taken ends the process)
+				IOverlay overlay = (IOverlay)renderer.FilterImpl;
+				Graphics graphics = overlay.GetGraphics();
+				graphics.DrawRectangle(Pens.Red, 20, 10, 60, 40);
+				overlay.DrawOverlay(graphics);
+				overlay.ReleaseGraphics(graphics);
+				graphics.Dispose();
 				director.Director.Stop();
 			}
 		}

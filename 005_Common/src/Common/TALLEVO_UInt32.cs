@@ -86,7 +86,7 @@ namespace de.belderio.VideoLibrary.Common
 				stepSize	=	value;
 			}
 		}
-		public bool Equals(ushort value)
+		public bool Equals(uint value)
 		{
 			if (currentValue == value) return true;
 			return false;

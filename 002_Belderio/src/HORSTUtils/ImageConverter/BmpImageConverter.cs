@@ -322,6 +322,8 @@ namespace de.belderio.HORST
 
             imageHeight = height;
             imageWidth = width;
+            sourceBitmap = new Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format8bppIndexed);
+            imagePixelFormat = sourceBitmap.PixelFormat;
             CreateBitmap();
         }
     }

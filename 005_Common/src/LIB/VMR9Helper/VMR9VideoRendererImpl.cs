@@ -112,6 +112,7 @@ namespace de.belderio.VideoLibrary.Preview{
 
 		public void ReleaseGraphics(Graphics graphics){
 			if (hdcBmp != IntPtr.Zero) {
+				graphics.Dispose();
 				SelectObject(hdcBmp, hbmOld);
 				DeleteObject(hbm);
 				DeleteDC(hdcBmp);
@@ -133,6 +134,7 @@ namespace de.belderio.VideoLibrary.Preview{
 			try
             {
                 int hr = mixerCtrl.SetAlphaBitmap(ref bmpInfo);
+                graphics.ReleaseHdc(bmpInfo.hdc);
                 if (hr != 0)
                 {
                     Console.Beep(1000, 10);
