@@ -58,7 +58,7 @@ namespace de.belderio.Media.Overlay.LiveOverlay
         /// <param name="style"></param>
         /// <param name="minMouseDeviation"></param>
         public CircleLiveOverlay(LiveOverlayDrawer overlayDrawer, Control control, Point point, int radius, VideoDisplayMode displayMode, bool enabled, bool visible, Color color, OverlayPenWidth width, OverlayPenStyle style, int minMouseDeviation)
-            : base(overlayDrawer, OverlayType.circle, displayMode, enabled, visible, color, width, style, minMouseDeviation)
+            : base(overlayDrawer, OverlayType.Circle, displayMode, enabled, visible, color, width, style, minMouseDeviation)
         {
             this.radius = radius;
 
