@@ -33,6 +33,7 @@ namespace de.belderio.Media.Overlay.LiveOverlay
             }
             set
             {
+                control = value;
                 if(pointMouseTracker != null)
                     pointMouseTracker.Control = value;
             }
