@@ -379,7 +379,7 @@ namespace de.belderio.HORST.Statistic
 				for (int yPos = y; yPos < y + cy; yPos++)
 				{
 					int xs = x / 18 * 18 * 2/3, xe = xs + cx/ 18 * 18 * 2/3;
-					pb = (uint*)pBuffer + yPos * (width*2/3) + xs;
+					pb = (uint*)pBuffer + yPos * ((width + 47) / 48 * 32) + xs;
 					for (int xPos = xs; xPos < xe; xPos +=4)
 					{
 						uint ui1, ui2, ui3, ui4;
