@@ -101,7 +101,8 @@ namespace de.belderio.HORST
                 }
 
                 if (rawData == null) return;
-                IntPtr ptr = System.Runtime.InteropServices.Marshal.UnsafeAddrOfPinnedArrayElement(rawData, 0);
+                System.Runtime.InteropServices.GCHandle rawHandle = System.Runtime.InteropServices.GCHandle.Alloc(rawData, System.Runtime.InteropServices.GCHandleType.Pinned);
+                IntPtr ptr = rawHandle.AddrOfPinnedObject();
                 byte* rawDataBuffer = (byte*)(void*)ptr;
 
                 byte* dstBuffer = (byte*)(void*)bitmapData.Scan0;
@@ -138,7 +139,7 @@ namespace de.belderio.HORST
                         }
                         else
                         {
-                            dstBuffer = null;
+                            *dstBuffer = 0;
                         }
 
 
@@ -152,6 +153,7 @@ namespace de.belderio.HORST
 
                 }
 
+                rawHandle.Free();
                 bitmap.UnlockBits(bitmapData);
 
             }
@@ -316,8 +318,10 @@ namespace de.belderio.HORST
         public void SetImageData(IntPtr bufferPtr, int bufferLen, int width, int height)
         {
             rawData = new byte[bufferLen];
-            IntPtr ptr = System.Runtime.InteropServices.Marshal.UnsafeAddrOfPinnedArrayElement(rawData, 0);
+            System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.Alloc(rawData, System.Runtime.InteropServices.GCHandleType.Pinned);
+            IntPtr ptr = handle.AddrOfPinnedObject();
             CopyMemory(ptr, bufferPtr, bufferLen);
+            handle.Free();
 
 
             imageHeight = height;
