@@ -63,7 +63,8 @@ namespace de.belderio.HORST
                 return;
             }
 
-            IntPtr ptr = System.Runtime.InteropServices.Marshal.UnsafeAddrOfPinnedArrayElement(rawData, 0);
+            System.Runtime.InteropServices.GCHandle rawDataHandle = System.Runtime.InteropServices.GCHandle.Alloc(rawData, System.Runtime.InteropServices.GCHandleType.Pinned);
+            IntPtr ptr = rawDataHandle.AddrOfPinnedObject();
             byte* rawDataBuffer = (byte*)(void*)ptr;
             byte* dstBuffer = (byte*)(void*)bitmapData.Scan0;
 
@@ -101,12 +102,14 @@ namespace de.belderio.HORST
                     }
                     else
                     {
-                        dstBuffer = null;
+                        dstBuffer += 6;
+                        test += 4;
                     }
                 }
                 test = (byte*)((short*)test + (imageWidth - rect.Right));
             }
 
+            rawDataHandle.Free();
             bitmap.UnlockBits( bitmapData );
             ChangeSharpnessAndGamma();
         }
@@ -175,12 +178,12 @@ namespace de.belderio.HORST
             Rectangle srcRect = new Rectangle(0, 0, 0, 0);
             GraphicsUnit graphicsUnit = GraphicsUnit.World;
             RectangleF tempRectF = bitmap.GetBounds(ref graphicsUnit);
-            srcRect.Width = 8 * (int)tempRectF.Width / 8;
+            srcRect.Width = 8 * ((int)tempRectF.Width / 8);
             srcRect.Height = (int)tempRectF.Height;
 
             Bitmap bitmapSource = bitmap.Clone(srcRect, imagePixelFormat);
-            System.Drawing.Imaging.BitmapData bitmapData = bitmap.LockBits(srcRect, System.Drawing.Imaging.ImageLockMode.WriteOnly, imagePixelFormat);
-            System.Drawing.Imaging.BitmapData bitmapDataSource = bitmapSource.LockBits(srcRect, System.Drawing.Imaging.ImageLockMode.WriteOnly, imagePixelFormat);
+            System.Drawing.Imaging.BitmapData bitmapData = bitmap.LockBits(srcRect, System.Drawing.Imaging.ImageLockMode.ReadWrite, imagePixelFormat);
+            System.Drawing.Imaging.BitmapData bitmapDataSource = bitmapSource.LockBits(srcRect, System.Drawing.Imaging.ImageLockMode.ReadOnly, imagePixelFormat);
             srcBuffer = (byte*)(void*)bitmapDataSource.Scan0;
             dstBuffer = (byte*)(void*)bitmapData.Scan0;
 
@@ -243,6 +246,7 @@ namespace de.belderio.HORST
             }
             bitmapSource.UnlockBits(bitmapDataSource);
             bitmap.UnlockBits(bitmapData);
+            bitmapSource.Dispose();
         }
 
         public override void FindGreyValueRange(ref int minDark, ref int maxBright)
@@ -253,8 +257,10 @@ namespace de.belderio.HORST
         public void SetImageData(IntPtr bufferPtr, int bufferLen, int width, int height)
         {
             rawData = new byte[bufferLen];
-            IntPtr ptr = System.Runtime.InteropServices.Marshal.UnsafeAddrOfPinnedArrayElement(rawData, 0);
+            System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.Alloc(rawData, System.Runtime.InteropServices.GCHandleType.Pinned);
+            IntPtr ptr = handle.AddrOfPinnedObject();
             CopyMemory(ptr, bufferPtr, bufferLen);
+            handle.Free();
 
 
             imageHeight = height;
