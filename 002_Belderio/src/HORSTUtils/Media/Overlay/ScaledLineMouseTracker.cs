@@ -87,7 +87,7 @@ namespace de.belderio.Media.Overlay
 		/// </summary>
 		public void ControlSizeChanged()
 		{
-			mouseDeviation = imageSize.Width / control.ClientSize.Width * minMouseDeviation;
+			mouseDeviation = control.ClientSize.Width > 0 ? imageSize.Width / control.ClientSize.Width * minMouseDeviation : minMouseDeviation;
 			if(mouseDeviation<minMouseDeviation) mouseDeviation = minMouseDeviation;
 
 			if (LineChangedEvent != null)
