@@ -42,6 +42,7 @@ namespace de.belderio.Media.Overlay.BitmapOverlay
 
             set
             {
+                this.control = value;
                 if (circleMouseTracker != null)
                     circleMouseTracker.Control = value;
             }
