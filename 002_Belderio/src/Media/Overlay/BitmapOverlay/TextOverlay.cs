@@ -10,6 +10,7 @@ namespace de.belderio.Media.Overlay.BitmapOverlay
         private PointF point;
         private String text;
         private Font font;
+        private Color color;
 
         public TextBitmapOverlay(BitmapOverlayDrawer overlayDrawer, Control control, PointF point, String text, Font font, Color color, VideoDisplayMode displayMode, bool visible)
             : base(overlayDrawer, OverlayType.TEXT, false, visible)
@@ -17,6 +18,7 @@ namespace de.belderio.Media.Overlay.BitmapOverlay
             this.point = point;
             this.text = text;
             this.font = font;
+            this.color = color;
             this.displayMode = displayMode;
 
             overlayDrawer.SetText(overlayIndex, text, font, color, point);
@@ -153,6 +155,7 @@ namespace de.belderio.Media.Overlay.BitmapOverlay
             set
             {
                 point = value;
+                overlayDrawer.SetText(overlayIndex, text, font, color, point);
                 Update();
             }
         }
