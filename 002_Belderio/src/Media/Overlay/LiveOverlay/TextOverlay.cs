@@ -143,6 +143,7 @@ namespace de.belderio.Media.Overlay.LiveOverlay
             set
             {
                 point = value;
+                overlayDrawer.SetText(overlayIndex, text, font, color, point);
                 Update();
             }
         }
