@@ -290,7 +290,8 @@ namespace de.belderio.Media.Overlay
         /// </summary>
         public void ControlSizeChanged()
         {
-            mouseDeviation = (imageSize.Width / control.ClientSize.Width) * minMouseDeviation;
+            if (control.ClientSize.Width > 0)
+                mouseDeviation = (imageSize.Width / control.ClientSize.Width) * minMouseDeviation;
 
             // correct mouse deviation
             if (mouseDeviation < minMouseDeviation)
