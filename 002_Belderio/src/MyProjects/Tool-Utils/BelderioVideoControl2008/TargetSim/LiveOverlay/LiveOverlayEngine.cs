@@ -284,6 +284,7 @@ namespace de.belderio.Media.Overlay.LiveOverlay
 
         private void device_DisplayModeEvent(object sender, VideoDisplayModeEventArgs args)
         {
+            liveDisplayMode = args.dspMode;
             Control relatedControl;
             if (previewPanelInterface != null)
             {
