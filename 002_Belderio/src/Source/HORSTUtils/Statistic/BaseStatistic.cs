@@ -107,7 +107,7 @@ namespace de.belderio.HORST.Statistic
             }
             else
             {
-                regionCount = histogram.Length; //equals Histogram.Length
+                regionCount = upperRegion - lowerRegion; //equals size of the region
             }
             return regionCount;
         }
