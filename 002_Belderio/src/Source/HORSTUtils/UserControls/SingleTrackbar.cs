@@ -136,6 +136,7 @@ namespace de.belderio.HORST.UserControls
         {
             set
             {
+                if (value < Minimum) value = Minimum;
                 if (value <= Maximum)
                 {
                     _value = value;
@@ -220,7 +221,7 @@ namespace de.belderio.HORST.UserControls
 
         private void SingleTrackBar_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
-            Rectangle r = e.ClipRectangle;
+            Rectangle r = ClientRectangle;
 
             if (this.BackColor == Color.Transparent)
                 e.Graphics.FillRectangle(new SolidBrush(this.Parent.BackColor), r);
@@ -265,9 +266,9 @@ namespace de.belderio.HORST.UserControls
             }
 
             if (orientation == Orientation.Horizontal)
-                TrackThumb.Draw(e.Graphics, new Point(trackPos, e.ClipRectangle.Top + e.ClipRectangle.Height / 2 - 1), ThumbMode.HorzRight, (lastActiveItem == 1));
+                TrackThumb.Draw(e.Graphics, new Point(trackPos, r.Top + r.Height / 2 - 1), ThumbMode.HorzRight, (lastActiveItem == 1));
             else
-                TrackThumb.Draw(e.Graphics, new Point(e.ClipRectangle.Left + e.ClipRectangle.Width / 2, r.Height - trackPos), ThumbMode.VertTop, (lastActiveItem == 1));
+                TrackThumb.Draw(e.Graphics, new Point(r.Left + r.Width / 2, r.Height - trackPos), ThumbMode.VertTop, (lastActiveItem == 1));
         }
 
         private void SingleTrackBar_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
