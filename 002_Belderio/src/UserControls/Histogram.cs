@@ -598,6 +598,7 @@ namespace de.belderio.HORST.UserControls
                                   grCanvas,
                                   rectDraw,
                                   diagramBrush);
+                                if (diagramBrush != barsBrush) { diagramBrush.Dispose(); }
 
                                 DrawValue(
                                     grCanvas,
@@ -623,6 +624,8 @@ namespace de.belderio.HORST.UserControls
                     }
 
                     gr.DrawImageUnscaled(canvas, drawRect);
+                    grCanvas.Dispose();
+                    canvas.Dispose();
                     gr.Dispose();
                 }
                 catch (Exception)
