@@ -157,7 +157,12 @@ namespace de.belderio.HORST.UserControls
                     {
                         if (values.Length != histoLength)
                         {
-                            doubleTrackBarY.Maximum = values.Length;
+                            float maxValue = 0;
+                            foreach (float v in values)
+                            {
+                                if (v > maxValue) maxValue = v;
+                            }
+                            doubleTrackBarY.Maximum = (int)Math.Ceiling(maxValue);
                         }
                     }
                 }
