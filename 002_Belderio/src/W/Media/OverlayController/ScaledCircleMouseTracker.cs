@@ -50,7 +50,7 @@ namespace de.belderio.Media.Overlay
 
 		public void ControlSizeChanged()
 		{
-			mouseDeviation = imageSize.Width / control.ClientSize.Width * minMouseDeviation;
+			if (control.ClientSize.Width > 0) mouseDeviation = imageSize.Width / control.ClientSize.Width * minMouseDeviation;
 			if (mouseDeviation < minMouseDeviation)
 			{
 				mouseDeviation = minMouseDeviation;
