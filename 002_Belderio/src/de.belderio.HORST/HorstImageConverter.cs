@@ -179,7 +179,13 @@ namespace de.belderio.HORST
                 dummyBitmap.Palette = colorPalette;
             }
             Rectangle rect = new Rectangle(0, 0, scaledRect.Width, scaledRect.Height);
+            Bitmap oldBitmap = bitmap;
             bitmap = dummyBitmap.Clone(rect, imagePixelFormat);
+            dummyBitmap.Dispose();
+            if (oldBitmap != null && oldBitmap != bitmap)
+            {
+                oldBitmap.Dispose();
+            }
             this.rect = scaledRect;
         }
         public Rectangle GetRect() { return rect; }
