@@ -23,6 +23,7 @@ namespace de.belderio.HORST
         );
 
         private byte[] rawData;
+        private GCHandle rawDataHandle;
         private int bitsPerPixel = 16;
         public int BitsPerPixel
         {
@@ -113,7 +114,7 @@ namespace de.belderio.HORST
                     {
                         if (y < 0 || y >= this.imageHeight || x < 0 || x >= this.imageWidth)
                         {
-                            pBmp = null;
+                            pBmp += 3;
                         }
                         else
                         {
@@ -308,12 +309,18 @@ namespace de.belderio.HORST
             }
             tmpBitmap.UnlockBits(bdSrc);
             bitmap.UnlockBits(bdDest);
+            tmpBitmap.Dispose();
         }
 
 
         public void SetImageData(IntPtr bufferPtr, int bufferLen, int width, int height)
         {
+            if (rawDataHandle.IsAllocated)
+            {
+                rawDataHandle.Free();
+            }
             rawData = new byte[bufferLen];
+            rawDataHandle = GCHandle.Alloc(rawData, GCHandleType.Pinned);
             IntPtr rawDataPtr = Marshal.UnsafeAddrOfPinnedArrayElement(rawData, 0);
             CopyMemory(rawDataPtr, bufferPtr, bufferLen);
             this.imageHeight = height;
