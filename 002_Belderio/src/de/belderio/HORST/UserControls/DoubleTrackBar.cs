@@ -193,6 +193,8 @@ namespace de.belderio.HORST.UserControls {
 					if(_ValueBottom < minimum) {
 						_ValueBottom = minimum;
 					}
+					trackPosBottom = ValueToTrackPos(valueBottom);
+					trackPosTop = ValueToTrackPos(valueTop);
 					this.Invalidate();
 				}
 			}
@@ -211,6 +213,8 @@ namespace de.belderio.HORST.UserControls {
 					if(_ValueTop > maximum) {
 						_ValueTop = maximum;
 					}
+					trackPosBottom = ValueToTrackPos(valueBottom);
+					trackPosTop = ValueToTrackPos(valueTop);
 					this.Invalidate();
 				}
 			}
@@ -508,7 +512,10 @@ namespace de.belderio.HORST.UserControls {
 							this.SetNewValue(this._ValueBottom + 1, true);
 						}
 						return true;
-					case Keys.RControlKey:
+					case Keys.ControlKey | Keys.Control:
+						if(((long)msg.LParam & 0x1000000) == 0) {
+							break;
+						}
 						if(this.lastActiveItem == 0) {
 							this.lastActiveItem = 1;
 						} else {
