@@ -186,7 +186,11 @@ namespace de.belderio.Media.Overlay
                     oldPoint = new Point(args.X, args.Y);
                 }
                 if (rect.X < 0)
+                {
+                    if (changeXStart)
+                        rect.Width += rect.X;
                     rect.X = 0;
+                }
                 if (rect.X >= imageSize.Width)
                     rect.X = imageSize.Width - 10;
                 if (rect.Width <= 10)
@@ -209,7 +213,11 @@ namespace de.belderio.Media.Overlay
                 }
 
                 if (rect.Y < 0)
+                {
+                    if (changeYStart)
+                        rect.Height += rect.Y;
                     rect.Y = 0;
+                }
                 if (rect.Y >= imageSize.Height)
                     rect.Y = imageSize.Height - 10;
                 if (rect.Height <= 0)
