@@ -354,6 +354,7 @@ namespace de.belderio.Media.Overlay.BitmapOverlay
                 }
             }
 
+            this.bitmapDisplayMode = args.dspMode;
             ((BitmapOverlayDrawer)overlayDrawer).DisplayMode = args.dspMode;
         }
 
