@@ -14,8 +14,8 @@ namespace de.belderio.VideoLibrary.Common
 		protected bool				loadedValue;
 		protected bool				notImplemented;
 
-		private bool				writeable;
-        private bool                readable;
+		private bool				writeable	=	true;
+        private bool                readable	=	true;
 
 		/// <summary>
 		/// Type of the Property (G = get, S = set)
@@ -26,8 +26,8 @@ namespace de.belderio.VideoLibrary.Common
 			set 
 			{
 				access	=	value.ToUpper();
-				if (access.Contains("G") || access.Contains("R")) readable = true;
-				if (access.Contains("S") || access.Contains("W")) writeable = true;
+				readable	=	access.Contains("G") || access.Contains("R");
+				writeable	=	access.Contains("S") || access.Contains("W");
 			}
 		}
         
