@@ -61,6 +61,7 @@ namespace de.belderio.VideoLibrary.Common
 		public TALLEVO_Area(string name,KPosition minVal,KPosition maxVal,int stepSize,KArea defaultVal)
 		{
 			this.Name					=	name;
+			this.stepSize				=	stepSize;
 			this.Max					=	maxVal;
 			this.Min					=	minVal;
 			this.Default				=	defaultVal;
@@ -155,7 +156,7 @@ namespace de.belderio.VideoLibrary.Common
 					if (value.start.y>maxValue.y-1) value.start.y = maxValue.y-1;
 				}
 				int tmp				=	((value.end.x-value.start.x+1) % stepSize);
-				value.end.x			-=	(ushort)tmp;
+				if (value.end.x - tmp > value.start.x) value.end.x	-=	(ushort)tmp;
 				if (!changed) changed = Equals(value);
 				this.currentValue.start.x = value.start.x;
 				this.currentValue.end.x	  = value.end.x;
