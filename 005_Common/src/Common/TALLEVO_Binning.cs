@@ -39,6 +39,8 @@ namespace de.belderio.VideoLibrary.Common
 				        break;
 				    }
 				}
+                if (!found)	throw new Exception("Wrong Default Value: " + value.hBinning + ", " + value.vBinning);
+                found = false;
                 foreach (int enumVal in Enum.GetValues(range)) 
                 {
                     if (value.vBinning == Convert.ToByte(enumVal))
@@ -69,6 +71,8 @@ namespace de.belderio.VideoLibrary.Common
                         break;
                     }
                 }
+                if (!found) throw new Exception("Wrong Value: " + value.hBinning + ", " + value.vBinning);
+                found = false;
                 foreach (int enumVal in Enum.GetValues(range))
                 {
                     if (value.vBinning == Convert.ToByte(enumVal))
