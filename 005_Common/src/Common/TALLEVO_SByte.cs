@@ -19,6 +19,7 @@ namespace de.belderio.VideoLibrary.Common
 		public TALLEVO_SByte(string name,sbyte minVal,sbyte maxVal,sbyte defaultVal,sbyte stepSize)
 		{
 			this.Name					=	name;
+			this.minValue				=	sbyte.MinValue;
 			this.Max					=	maxVal;
 			this.Min					=	minVal;
 			this.Default				=	defaultVal;
