@@ -129,7 +129,7 @@ namespace de.belderio.VideoLibrary.Acquire.Controls
                     {
                         ColorPalette pal = newBitmapaFormat.Palette;
                         for (int i = 0; i < 256; i++)
-                            pal.Entries[i] = Color.FromArgb(0, i, i, i);
+                            pal.Entries[i] = Color.FromArgb(255, i, i, i);
                         newBitmapaFormat.Palette = pal;
                     }
 
@@ -233,7 +233,10 @@ namespace de.belderio.VideoLibrary.Acquire.Controls
                     return false;
                 }
 
-                averageEngine.AddBitmap(acqEventBitmap);
+                Bitmap frame = acqEventBitmap;
+                averageEngine.AddBitmap(frame);
+                if (n > 1)
+                    frame.Dispose();
                 if (SyncAcquireEvent != null)
                      SyncAcquireEvent(this, new SyncAcquireEventArgs(i));
 
