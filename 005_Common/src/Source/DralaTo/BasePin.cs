@@ -65,6 +65,8 @@ namespace de.belderio.VideoLibrary
             }
             catch (Exception)
             {
+                outputPin.ConnectedPin = null;
+                connectedPin = null;
                 throw;
             }
 
