@@ -137,7 +137,7 @@ namespace de.belderio.VideoLibrary
                 }
                 finally
                 {
-                    DsUtils.FreeAMMediaType(mtype);
+                    if (vf.mt != mtype) DsUtils.FreeAMMediaType(mtype);
                     mtype = null;
                 }
             }
