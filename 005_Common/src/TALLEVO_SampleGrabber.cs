@@ -190,7 +190,7 @@ namespace de.belderio.VideoLibrary.Acquire
 
                 for (int i = 0; i < 256; i++)
                 {
-                    grayPalette.Entries[i] = Color.FromArgb(0, i, i, i);
+                    grayPalette.Entries[i] = Color.FromArgb(255, i, i, i);
                 }
 
                 bitmap.Palette = grayPalette;
