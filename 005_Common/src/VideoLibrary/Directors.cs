@@ -189,6 +189,7 @@ namespace de.belderio.VideoLibrary
 			}
 			catch (Exception)
 			{
+				return -1;
 			}
 			
 			return 0;
@@ -496,7 +497,7 @@ namespace de.belderio.VideoLibrary
 					DsRun();
 					state = GraphState.Running;
 				}
-				else if (state == GraphState.Running && value == GraphState.Stopped)
+				else if ((state == GraphState.Running || state == GraphState.Paused) && value == GraphState.Stopped)
 				{
 					DsStop();
 					state = GraphState.Stopped;
@@ -528,7 +529,7 @@ namespace de.belderio.VideoLibrary
 
 		public bool Stop()
 		{
-            if (state == GraphState.Running)
+            if (state == GraphState.Running || state == GraphState.Paused)
             {
                 State = GraphState.Stopped;
 
