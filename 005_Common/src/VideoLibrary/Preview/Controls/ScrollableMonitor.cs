@@ -40,7 +40,8 @@ namespace de.belderio.VideoLibrary.Preview.Controls
 
 		private void Monitor_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
 		{		
-			previewControl.PreviewComponent.HWnd = IntPtr.Zero;
+			if (previewControl.PreviewComponent != null)
+				previewControl.PreviewComponent.HWnd = IntPtr.Zero;
 		}
 
 		/// <summary>
