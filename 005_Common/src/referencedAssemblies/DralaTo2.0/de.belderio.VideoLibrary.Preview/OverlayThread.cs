@@ -97,6 +97,10 @@ namespace de.belderio.VideoLibrary.Preview
         }
         private void ReleaseGraphics(Graphics gr)
         {
+            if (gr != null)
+            {
+                gr.Dispose();
+            }
             if (hdcBmp != IntPtr.Zero)
             {
                 SelectObject(hdcBmp, hbmOld);
@@ -158,6 +162,7 @@ namespace de.belderio.VideoLibrary.Preview
                 {
                     Console.Beep(1000, 10);
                 }
+                gr.ReleaseHdc(lpBmpInfo.hdc);
                 ReleaseGraphics(gr);
 
             }
