@@ -369,7 +369,7 @@ namespace de.belderio.VideoLibrary.Helpers {
                 UInt32* ph0 = profile;
                 for (int i = 0; i < xpix.Length; i++) {
                     ptBuffer = (Byte*)((UInt16*)(pBuffer.ToPointer()) + (ypix[i] * width) + xpix[i]);
-                    ph0[i] = ptBuffer[0];
+                    ph0[i] = ptBuffer[1];
                 }
             }
             return new IStatistic[] { ch0 };
