@@ -529,7 +529,7 @@ namespace de.belderio.VideoLibrary.Helpers
 				return;
 
 			Size bitmapSize = bitmap.Size;
-			Size panelSize  = pictureBox.ClientSize;
+			Size panelSize  = control.ClientSize;
 			if(    (panelSize.Width == 0)
 				|| (panelSize.Height == 0) ) return;
 
@@ -559,6 +559,7 @@ namespace de.belderio.VideoLibrary.Helpers
 			Graphics gr       = pictureBox.CreateGraphics();
 			gr.DrawImage(panelBitmap, new Point(0,0));
 			gr.Dispose();
+			panelBitmap.Dispose();
 		}
 
         public void AdjustRectPos()
