@@ -398,6 +398,7 @@ namespace de.belderio.VideoLibrary.Helpers
 			gr.DrawImage(cropedBmp, new Point(0,0) );
 
 			gr.Dispose();
+			cropedBmp.Dispose();
 		}
 		public void AdjustRectPos()
 		{
