@@ -17,6 +17,8 @@ namespace de.belderio.VPC14.Controls
         private VPC14CamParams camParams = null;
         // to avoid reentrance
         private bool changing = false;
+        // set while the UI is updated from camera parameter events
+        private bool updatingFromCamera = false;
         // HDR characteristic
         private HdrCharacteristic hdrCharacteristic = null;
 
@@ -175,6 +177,7 @@ namespace de.belderio.VPC14.Controls
         /// <param name="args"></param>
         private void camParams_ValueChanged(object sender, ValueChangedEventArgs args) 
 		{
+            bool wasUpdating = updatingFromCamera;
             // update the changed control
 			if (checkBoxHighDyn.InvokeRequired) 
             {
@@ -217,6 +220,7 @@ namespace de.belderio.VPC14.Controls
                 if (this.camParams == null) return;
              
                 if (changing) return; // don't update
+                updatingFromCamera = true;
 
 				if (args.paramName == "highdyn")
 				{
@@ -365,6 +369,10 @@ namespace de.belderio.VPC14.Controls
             {
                 // e.message is not evaluated to prevent error on shutdown:  error MSG: Cannot access a disposed object named "UserControlHighDyn".
 			}
+            finally
+            {
+                updatingFromCamera = wasUpdating;
+            }
         }
 
         /// <summary>
@@ -424,6 +432,7 @@ namespace de.belderio.VPC14.Controls
             try
             {
                 if (this.camParams == null) return;
+                if (updatingFromCamera) return;
 
 
                 // avoid changes on incomming events while setting a new value ...
@@ -508,6 +517,7 @@ namespace de.belderio.VPC14.Controls
             try
             {
                 if (this.camParams == null) return;
+                if (updatingFromCamera) return;
 
                 // avoid changes on incomming events while setting a new value ...
                 changing = true;
