@@ -41,6 +41,7 @@ namespace de.belderio.VPC14
         }
         public void SearchForCameras()
         {
+            m_countCameras = 0;
             m_camObjects = VPCSpacev1_4_1_0.VpcCameraManager.VpcCameraObjects;
             InitCameraArray(m_camObjects);
         }
