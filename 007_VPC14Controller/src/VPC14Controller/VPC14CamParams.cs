@@ -1273,7 +1273,7 @@ namespace de.belderio.VPC14
                     if (ValueChanged != null)
                         ValueChanged(this, new ValueChangedEventArgs("cpupriority"));
 
-                    vpc1_4_1_0.CamCPUPriority(currentCamParamValues.cpuPriority);
+                    vpc1_4_1_0.CamCPUPriority(cpuPriorityVisioSens[currentCamParamValues.cpuPriority]);
 
                     if (currentCamParamValues.agc)
                     {
