@@ -104,7 +104,7 @@ namespace de.belderio.VPC14.Controls
             camParams.RgbCorrectionStatus = false;
             System.Threading.Thread.Sleep(200);
 
-            Bitmap bitmap = (Bitmap) vpcComponent.ImageControl.Bitmap.Clone();
+            Bitmap bitmap = (Bitmap) (vpcComponent != null ? vpcComponent.ImageControl.Bitmap : vpcComponent_DualCamera.ImageControl.Bitmap).Clone();
             if (bitmap == null)
             {
                 return;
@@ -141,9 +141,9 @@ namespace de.belderio.VPC14.Controls
                     {
                         if (x > bitmap.Width && x < bitmap.Width * 2)
                         {
-                            red += pixelData[y * bitmapData.Stride + x];
+                            blue += pixelData[y * bitmapData.Stride + x];
                             green += pixelData[y * bitmapData.Stride + x + 1];
-                            blue += pixelData[y * bitmapData.Stride + x + 2];
+                            red += pixelData[y * bitmapData.Stride + x + 2];
                             counter++;
                         }
                     }
