@@ -119,32 +119,44 @@ namespace de.belderio.VPC14.Controls
                 if (args.paramName == "ledmode")
                 {
                     short[] curState = this.camParams.LedMode;
+                    this.changing = true;
                     if ((curState[1] == 0)  && curState[2] == 0)
                     {
                         this.checkBoxGroupA.Checked = true;
+                        this.checkBoxGroupA.Text = "Off";
                     }
                     else
                     {
                         this.checkBoxGroupA.Checked = false;
+                        this.checkBoxGroupA.Text = "On";
                     }
                     if (curState[0] == 0)
                     {
                         this.checkBoxGroupB.Checked = true;
+                        this.checkBoxGroupB.Text = "Off";
                     }
                     else
                     {
                         this.checkBoxGroupB.Checked = false;
+                        this.checkBoxGroupB.Text = "On";
                     }
                     if ((curState[0] == 2) &&
                          (curState[1] == 2) && 
                          (curState[2] == 2))
                     {
                         this.checkBoxLedTest.Checked = true;
+                        this.checkBoxLedTest.Text = "Off";
+                        this.checkBoxGroupA.Enabled = false;
+                        this.checkBoxGroupB.Enabled = false;
                     }
                     else
                     {
                         this.checkBoxLedTest.Checked = false;
+                        this.checkBoxLedTest.Text = "On";
+                        this.checkBoxGroupA.Enabled = true;
+                        this.checkBoxGroupB.Enabled = true;
                     }
+                    this.changing = false;
                     VideoLibrary.Common.Logger.Write("UserControlLed", "LedMode Value: " + curState[0] + ", " + curState[1] + ", " + curState[2] + ", " + curState[3]);
                 }
                 else if (args.paramName == "ledpulsefreq0")
@@ -175,11 +187,16 @@ namespace de.belderio.VPC14.Controls
             catch (Exception)
             {
                 // updating GUI failed - ignore -
+                this.changing = false;
             }
         }
 
         private void LedGroupChanged(object sender, EventArgs e)
         {
+            if (this.changing)
+            {
+                return;
+            }
             try
             {
                 if (this.camParams == null)
@@ -225,6 +242,10 @@ namespace de.belderio.VPC14.Controls
         private short[] oldLedMode = new short[4];
         private void LedTestChanged(object sender, EventArgs e)
         {
+            if (this.changing)
+            {
+                return;
+            }
             try
             {
                 if (this.checkBoxLedTest.Checked)
