@@ -98,22 +98,28 @@ namespace de.belderio.VPC14.Controls
                 if (args.paramName == "ledmode")
                 {
                     short[] curState = this.camParams.LedMode;
+                    this.changing = true;
                     if (curState[0] == 0)
                     {
                         this.checkBoxGroupB.Checked = true;
+                        this.checkBoxGroupB.Text = "Off";
                     }
                     else
                     {
                         this.checkBoxGroupB.Checked = false;
+                        this.checkBoxGroupB.Text = "On";
                     }
                     if (curState[0] == 2)
                     {
                         this.checkBoxLedTest.Checked = true;
+                        this.checkBoxLedTest.Text = "Off";
                     }
                     else
                     {
                         this.checkBoxLedTest.Checked = false;
+                        this.checkBoxLedTest.Text = "On";
                     }
+                    this.changing = false;
                     VideoLibrary.Common.Logger.Write("UserControlLed", "LedMode Value: " + curState[0] + ", " + curState[1] + ", " + curState[2] + ", " + curState[3]);
                 }
                 else if (args.paramName == "ledpulsefreq0")
@@ -144,11 +150,16 @@ namespace de.belderio.VPC14.Controls
             catch (Exception)
             {
                 // updating GUI failed - ignore -
+                this.changing = false;
             }
         }
 
         private void LedGroupChanged(object sender, EventArgs e)
         {
+            if (this.changing)
+            {
+                return;
+            }
             try
             {
                 if (this.camParams == null)
@@ -186,6 +197,10 @@ namespace de.belderio.VPC14.Controls
         private short[] oldLedMode = new short[4];
         private void LedTestChanged(object sender, EventArgs e)
         {
+            if (this.changing)
+            {
+                return;
+            }
             try
             {
                 if (this.checkBoxLedTest.Checked)
