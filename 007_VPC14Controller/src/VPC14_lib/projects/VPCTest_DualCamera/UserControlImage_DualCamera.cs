@@ -395,6 +395,7 @@ namespace de.belderio.VPC14.Image
 
 				if(this.fullScreen != null)
 				{
+					if (this.bFullMode) this.SetWindowMode();
 					fullScreen.Close();
 					fullScreen = null;
 				}
@@ -767,7 +768,7 @@ namespace de.belderio.VPC14.Image
                         {
                             for (int col = roa.Width - 1; col >= 0; --col)
                             {
-                                pimg[row * roa.Width + col] = (ushort)(imageData[row, col] << shift);
+                                pimg[row * roa.Width + (roa.Width - 1 - col)] = (ushort)(imageData[row, col] << shift);
                             }
                         }
                     }
@@ -780,14 +781,14 @@ namespace de.belderio.VPC14.Image
                         {
                             for (int col = 0; col < roa.Width; ++col)
                             {
-                                pimg[row * roa.Width + col] = (ushort)(imageData[row, col] << shift);
+                                pimg[(roa.Height - 1 - row) * roa.Width + col] = (ushort)(imageData[row, col] << shift);
                             }
                         }
                         else
                         {
                             for (int col = roa.Width - 1; col >= 0; --col)
                             {
-                                pimg[row * roa.Width + col] = (ushort)(imageData[row, col] << shift);
+                                pimg[(roa.Height - 1 - row) * roa.Width + (roa.Width - 1 - col)] = (ushort)(imageData[row, col] << shift);
                             }
                         }
                     }
@@ -872,6 +873,7 @@ namespace de.belderio.VPC14.Image
                         System.Console.Beep(1500, 20);
                     
                     this.roa = roa2;
+                    roa = roa2;
                     bitmap0 = new Bitmap(roa.Width, roa.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
                     bitmap1 = new Bitmap(roa.Width, roa.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 
@@ -1029,7 +1031,9 @@ namespace de.belderio.VPC14.Image
 
                 byte[,] pImage = vpc1_4_1_0.getRawImage();
                 this.Convert2Bitmap(pImage, ref this.bitmap1);
+                Bitmap oldBitmap = this.bitmap0;
                 this.bitmap0 = (Bitmap)this.bitmap1.Clone();
+                if (oldBitmap != null) oldBitmap.Dispose();
                 try
                 {
                     if (this.mirrorHorizontal && this.mirrorVertical)
