@@ -721,7 +721,7 @@ namespace de.belderio.VPC14.Image
                             {
                                 for (int iCol = roa.Width - 1; iCol >= 0; iCol--)
                                 {
-                                    tmpPtr[(iRow * roa.Width + iCol)] = (ushort)(imageData[iRow, iCol] << shift);
+                                    tmpPtr[(iRow * roa.Width + (roa.Width - 1 - iCol))] = (ushort)(imageData[iRow, iCol] << shift);
                                 }
                             }
                         }
@@ -734,14 +734,14 @@ namespace de.belderio.VPC14.Image
                             {
                                 for (int iCol = 0; iCol < roa.Width; iCol++)
                                 {
-                                    tmpPtr[(iRow * roa.Width + iCol)] = (ushort)(imageData[iRow, iCol] << shift);
+                                    tmpPtr[((roa.Height - 1 - iRow) * roa.Width + iCol)] = (ushort)(imageData[iRow, iCol] << shift);
                                 }
                             }
                             else
                             {
                                 for (int iCol = roa.Width - 1; iCol >= 0; iCol--)
                                 {
-                                    tmpPtr[(iRow * roa.Width + iCol)] = (ushort)(imageData[iRow, iCol] << shift);
+                                    tmpPtr[((roa.Height - 1 - iRow) * roa.Width + (roa.Width - 1 - iCol))] = (ushort)(imageData[iRow, iCol] << shift);
                                 }
                             }
                         }
@@ -975,6 +975,7 @@ namespace de.belderio.VPC14.Image
                         Console.Beep(1500, 20);
                     }
                     this.roa = tmpROA;
+                    roa = tmpROA;
                     bitmap0 = new Bitmap(roa.Width, roa.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
                     bitmap1 = new Bitmap(roa.Width, roa.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
                     Logger.Write(this.GetType().Name, "Start Callback-Thread ");
@@ -1276,6 +1277,7 @@ namespace de.belderio.VPC14.Image
 
             for (int irow = 0; irow < height; irow++)
             {
+                dstpos = irow * srcbits.Stride;
                 for (int icol = 0; icol < width; icol++)
                 {
                     byte value = srcimage2d[irow, icol];
@@ -1889,11 +1891,15 @@ namespace de.belderio.VPC14.Image
             }
             else
             {
-                bmp2 = bmp;
+                bmp2 = (Bitmap)bmp.Clone();
             }
             Graphics gr = Graphics.FromImage(bmp2);
             for (int i = 0; i < reticleIndex.Length; i++)
             {
+                if (!showReticle[i])
+                {
+                    continue;
+                }
                 Point rPoint = reticlePoint[i];
                 Pen tmpPen = new Pen(reticleColor[i], (float)(int)reticleWidth[i]);
                 if (reticleStyle[i] == OverlayPenStyle.Dot)
