@@ -375,15 +375,24 @@ namespace de.belderio.VPC14.VPC_Premset
             {
                 if (WriteIniFileEvent != null)
                 {
-                    WriteIniFileEvent(this, new IniFileNameEventArgs(Path.Combine(databaseFolder, vpcComponent.CamParams.FieldID + ".ini")));
+                    WriteIniFileEvent(this, new IniFileNameEventArgs(Path.Combine(databaseFolder, ShortFieldID() + ".ini")));
                 }
+                Hide();
+                return;
             }
 
             if (WriteIniFileEvent != null)
             {
-                WriteIniFileEvent(this, new IniFileNameEventArgs(Path.Combine(databaseFolder, vpcComponent.CamParams.FieldID + ".ini")));
+                WriteIniFileEvent(this, new IniFileNameEventArgs(Path.Combine(databaseFolder, ShortFieldID() + ".ini")));
             }
             Hide();
+        }
+
+        private String ShortFieldID()
+        {
+            String fieldID = vpcComponent.CamParams.FieldID;
+            int pos = fieldID.IndexOf(' ');
+            return pos > 0 ? fieldID.Substring(0, pos) : fieldID;
         }
 
         public void Close_Click(object sender, EventArgs e)
@@ -745,7 +754,7 @@ namespace de.belderio.VPC14.VPC_Premset
                     }
                     groundedBitmap = null;
                 }
-                String destFile = databaseFolder + vpcComponent.CamParams.FieldID + "_" + fieldPos + ".png";
+                String destFile = databaseFolder + ShortFieldID() + "_" + fieldPos + ".png";
                 if (File.Exists(destFile))
                 {
                     File.Delete(destFile);
