@@ -80,6 +80,7 @@ namespace de.belderio.Media.Overlay.BitmapOverlay
             }
             set
             {
+                this.control = value;
                 if (pointMouseTracker != null)
                     pointMouseTracker.Control = value;
             }

@@ -88,6 +88,7 @@ namespace de.belderio.Media.Overlay.LiveOverlay
             }
             set
             {
+                this.control = value;
                 if (circleMouseTracker != null)
                     circleMouseTracker.Control = value;
             }

@@ -34,6 +34,7 @@ namespace de.belderio.Media.Overlay.LiveOverlay
             }
             set
             {
+                this.control = value;
                 if (lineMouseTracker != null)
                     lineMouseTracker.Control = value;
             }

@@ -41,6 +41,7 @@ namespace de.belderio.Media.Overlay.BitmapOverlay
 			}
 			set 
 			{
+				this.control = value;
 				if (lineMouseTracker != null)
 					lineMouseTracker.Control = value;
 			}

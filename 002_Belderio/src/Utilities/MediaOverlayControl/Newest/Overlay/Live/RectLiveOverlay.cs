@@ -39,6 +39,7 @@ namespace de.belderio.Media.Overlay.LiveOverlay
 			}
 			set 
 			{
+				this.control = value;
 				if (rectMouseTracker != null)
 					rectMouseTracker.Control = value;
 			}
