@@ -313,11 +313,11 @@ namespace de.belderio.HORST.UserControls {
 			}
 			//Draw Items
 			if(orientation == Orientation.Horizontal) {
-				TrackThumb.Draw(e.Graphics, new Point(trackPosBottom, e.ClipRectangle.Top + e.ClipRectangle.Height / 2 - 1), ThumbMode.HorzLeft, (lastActiveItem == 0));
-				TrackThumb.Draw(e.Graphics, new Point(trackPosTop, e.ClipRectangle.Top + e.ClipRectangle.Height / 2 - 1), ThumbMode.HorzRight, (lastActiveItem == 1));
+				TrackThumb.Draw(e.Graphics, new Point(trackPosBottom, rect.Top + rect.Height / 2 - 1), ThumbMode.HorzLeft, (lastActiveItem == 0));
+				TrackThumb.Draw(e.Graphics, new Point(trackPosTop, rect.Top + rect.Height / 2 - 1), ThumbMode.HorzRight, (lastActiveItem == 1));
 			} else {
-				TrackThumb.Draw(e.Graphics, new Point(e.ClipRectangle.Left + e.ClipRectangle.Width / 2, rect.Height - trackPosTop), ThumbMode.VertTop, (lastActiveItem == 1));
-				TrackThumb.Draw(e.Graphics, new Point(e.ClipRectangle.Left + e.ClipRectangle.Width / 2, rect.Height - trackPosBottom), ThumbMode.VertBottom, (lastActiveItem == 0));
+				TrackThumb.Draw(e.Graphics, new Point(rect.Left + rect.Width / 2, rect.Height - trackPosTop), ThumbMode.VertTop, (lastActiveItem == 1));
+				TrackThumb.Draw(e.Graphics, new Point(rect.Left + rect.Width / 2, rect.Height - trackPosBottom), ThumbMode.VertBottom, (lastActiveItem == 0));
 			}
 		}
 
