@@ -102,6 +102,8 @@ namespace de.belderio.VideoLibrary
             }
             catch (Exception)
             {
+                outputPin.ConnectedPin = null;
+                connectedPin = null;
                 throw;
             }
 
