@@ -331,6 +331,7 @@ namespace de.belderio.VPC14.Image
                 StopLiveImage();
                 if (fullScreen != null)
                 {
+                    if (bFullMode) SetWindowMode();
                     fullScreen.Close();
                     fullScreen = null;
                 }
