@@ -272,8 +272,8 @@ namespace de.belderio.HORST
             rect.Width = (8 * ((Int32)rf.Width / 8));
             rect.Height = (Int32)rf.Height;
             Bitmap tmpBitmap = bitmap.Clone(rect, PixelFormat.Format24bppRgb);
-            BitmapData bdDest = bitmap.LockBits(rect, ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
-            BitmapData bdSrc = tmpBitmap.LockBits(rect, ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
+            BitmapData bdDest = bitmap.LockBits(rect, ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
+            BitmapData bdSrc = tmpBitmap.LockBits(rect, ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
             pData = (byte*)(void*)bdSrc.Scan0.ToPointer();
             pRaw = (byte*)(void*)bdDest.Scan0.ToPointer();
 
