@@ -369,7 +369,7 @@ namespace de.belderio.VideoLibrary.Helpers
 				return;
 
 			Size bmpSize	= bitmap.Size;
-			Size pboxSize	= pictureBox.ClientSize;
+			Size pboxSize	= control.ClientSize;
 
 			if(pboxSize.Width==0 || pboxSize.Height==0)
 				return;
