@@ -46,5 +46,46 @@ namespace VPC_Premset.Tests
             for (int i = 0; i < 16; i++)
                 Assert.Equal(Color.FromArgb(i * 17, i * 17, i * 17).ToArgb(), bmp.GetPixel(i % 8, i / 8).ToArgb());
         }
+
+        [Fact]
+        public void YuvAndBmpImageConverters_ShowTheImageUnderAViewThatReachesPastItsRightEdge()
+        {
+            // 8x2 YUY2, each pixel pair another grey; the view is 8 wide from column 2: its last pair lies outside
+            byte[] frame = new byte[32];
+            for (int i = 0; i < 32; i += 4)
+            {
+                frame[i] = frame[i + 2] = (byte)(16 + 25 * (i / 4));
+                frame[i + 1] = frame[i + 3] = 128;
+            }
+            YuvImageConverter converter = new YuvImageConverter();
+            GCHandle h = GCHandle.Alloc(frame, GCHandleType.Pinned);
+            try { converter.SetImageData(h.AddrOfPinnedObject(), frame.Length, 8, 2); }
+            finally { h.Free(); }
+            Bitmap whole = (Bitmap)converter.GetImage().Clone();
+
+            converter.SetRect(new Rectangle(2, 0, 8, 2), new Size(8, 2));
+            converter.RecalcBitmap();
+            for (int y = 0; y < 2; y++)
+                for (int x = 0; x < 6; x++)
+                    Assert.Equal(whole.GetPixel(x + 2, y).ToArgb(), converter.GetImage().GetPixel(x, y).ToArgb());
+
+            // 8x2 grey ramp, view 8 wide from column 4: black where it leaves the image
+            byte[] grey = new byte[16];
+            for (int i = 0; i < 16; i++)
+                grey[i] = (byte)(i * 17);
+            BmpImageConverter bmpConverter = new BmpImageConverter();
+            h = GCHandle.Alloc(grey, GCHandleType.Pinned);
+            try { bmpConverter.SetImageData(h.AddrOfPinnedObject(), grey.Length, 8, 2); }
+            finally { h.Free(); }
+
+            bmpConverter.SetRect(new Rectangle(4, 0, 8, 2), new Size(8, 2));
+            bmpConverter.RecalcBitmap();
+            for (int y = 0; y < 2; y++)
+                for (int x = 0; x < 8; x++)
+                {
+                    int value = x < 4 ? grey[y * 8 + x + 4] : 0;
+                    Assert.Equal(Color.FromArgb(value, value, value).ToArgb(), bmpConverter.Bitmap.GetPixel(x, y).ToArgb());
+                }
+        }
     }
 }

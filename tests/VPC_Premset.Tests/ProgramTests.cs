@@ -164,6 +164,13 @@ namespace VPC_Premset.Tests
 				ProgramRun.Find<TrackBar>(camParams, "trackBarGain").Value = 40;
 				Assert.Equal(40, run.Field<VPC14Component_DualCamera[]>("vpcComponent")[0].Vpc1_4_1_0.Gain_RegValue);
 
+				// white balance on the grey live image of the window's camera: equal gains
+				VPC14CamParams cameraParams = run.Field<VPC14Component_DualCamera[]>("vpcComponent")[0].CamParams;
+				cameraParams.RgbCorrectionValues = new float[] { 2f, 2f, 2f };
+				ProgramRun.Find<Button>(camParams, "buttonWhiteset").PerformClick();
+				Assert.True(cameraParams.RgbCorrectionStatus);
+				Assert.Equal(new float[] { 1f, 1f, 1f }, cameraParams.RgbCorrectionValues);
+
 				ProgramRun.Find<Button>(camParams, "buttonSaveImage").PerformClick();
 				Assert.True(File.Exists(run.SaveFileName));
 				using (Bitmap saved = new Bitmap(run.SaveFileName))
