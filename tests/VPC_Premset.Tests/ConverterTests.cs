@@ -5,7 +5,7 @@ using Xunit;
 
 namespace VPC_Premset.Tests
 {
-    // Job 15: the image converters turn a raw frame into bitmap pixels.
+    // The image converters turn a raw frame into bitmap pixels.
     public class ConverterTests
     {
         [Fact]

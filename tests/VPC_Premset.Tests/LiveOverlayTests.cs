@@ -9,7 +9,7 @@ using Xunit;
 
 namespace VPC_Premset.Tests
 {
-    // Job 13 (live part): LiveOverlayEngine draws its overlays through the renderer's IOverlay.
+    // LiveOverlayEngine draws its overlays through the renderer's IOverlay.
     public class LiveOverlayTests
     {
         // What a host hands the engine: a renderer with an overlay surface (here a bitmap), scrolling and display mode.

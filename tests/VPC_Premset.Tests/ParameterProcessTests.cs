@@ -12,7 +12,7 @@ using Xunit;
 
 namespace VPC_Premset.Tests
 {
-	// The Parameter process (issue 6), from the program's start with one stand-in camera: variant manager,
+	// The Parameter process, from the program's start with one stand-in camera: variant manager,
 	// signed reference images, extended settings, Prepare Setup.
 	[Collection("VPC_CAMERAS")]
 	public class ParameterProcessTests

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace VPC_Premset.Tests
 {
-	// The Production, Service, Verification and User processes (issue 7) from the program's start on stand-in cameras.
+	// The Production, Service, Verification and User processes from the program's start on stand-in cameras.
 	[Collection("VPC_CAMERAS")]
 	public class ProcessFlowTests
 	{

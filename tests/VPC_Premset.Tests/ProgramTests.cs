@@ -10,7 +10,7 @@ using Xunit;
 
 namespace VPC_Premset.Tests
 {
-	// The program's start (issue 5): password, ini files, tank variants, main form with live images, camera parameters.
+	// The program's start: password, ini files, tank variants, main form with live images, camera parameters.
 	[Collection("VPC_CAMERAS")]
 	public class ProgramTests
 	{
