@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Drawing.Imaging;
-using DirectShowLibrary;
+using DirectShowLib;
 using de.belderio.VideoLibrary;
 using de.belderio.VideoLibrary.Common;
 
@@ -49,7 +49,7 @@ namespace de.belderio.VideoLibrary.Acquire
 		public SampleGrabberImpl()
 		{
 
-            sgFilter = ((IBaseFilter)(new DirectShowLibrary.SampleGrabber()));
+            sgFilter = ((IBaseFilter)(new DirectShowLib.SampleGrabber()));
             sg = sgFilter as ISampleGrabber;
 
             inputMediaType.majorType = MediaType.Null;

@@ -4,9 +4,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using DirectShowLib;
 
-namespace DirectShowLibrary
+namespace DirectShowLib
 {
 	public class FilterGraph : IGraphBuilder, IMediaControl, IVideoWindow, IBasicVideo
 	{

@@ -1,11 +1,9 @@
-// Stand-in for DirectShow's COM interop: the machinery behind the DirectShowLibrary coclasses (filters, pins,
-// media types, the capture devices and their frames). The project imports this namespace (DralaTo/Source.cs)
-// but calls nothing of it.
+// Stand-in for DirectShow's COM interop: the machinery behind the coclasses (filters, pins, media types, the
+// capture devices and their frames), internal to the stand-in but for the filter base class.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Threading;
-using DirectShowLibrary;
 
 namespace DirectShowLib
 {

@@ -1,11 +1,11 @@
-// Stand-in for DirectShow's COM interop (the DirectShowLibrary namespace the video library 005 imports): the
+// Stand-in for DirectShow's COM interop (the DirectShowLib namespace the video library 005 imports): the
 // interfaces, structures, enums and GUIDs the code calls, as managed types. Failures come as COMException with
 // the DirectShow HRESULT, as the code expects; methods whose HRESULT the code reads return it.
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
 
-namespace DirectShowLibrary
+namespace DirectShowLib
 {
 	public enum PinDirection { Input, Output }
 

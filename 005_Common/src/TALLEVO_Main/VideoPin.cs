@@ -8,7 +8,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 
-using DirectShowLibrary;
+using DirectShowLib;
 
 
 namespace de.belderio.VideoLibrary
@@ -18,7 +18,7 @@ namespace de.belderio.VideoLibrary
 
         private List<VideoFormat> formatlist = new List<VideoFormat>();
 
-        public VideoPin(IFilter parent, DirectShowLibrary.IPin pin)
+        public VideoPin(IFilter parent, DirectShowLib.IPin pin)
             : base(parent, pin)
         {
             if (pin != null)

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DirectShowLibrary;
+using DirectShowLib;
 using de.belderio.VideoLibrary.Common;
 using System.Runtime.InteropServices;
 

@@ -8,13 +8,13 @@ namespace de.belderio.VideoLibrary
 	#region GraphBuilder
 	public class GraphBuilder : IDisposable
 	{
-		private DirectShowLibrary.DsROTEntry rot;
+		private DirectShowLib.DsROTEntry rot;
 
 		// The filter graph that we will create
-		private DirectShowLibrary.IGraphBuilder		filterGraph = new DirectShowLibrary.FilterGraph() as DirectShowLibrary.IGraphBuilder;
-		private DirectShowLibrary.ICaptureGraphBuilder2 graphBuilder = new DirectShowLibrary.CaptureGraphBuilder2() as DirectShowLibrary.ICaptureGraphBuilder2;
-		private DirectShowLibrary.IMediaControl		mc;
-		private List<DirectShowLibrary.IBaseFilter> collection = new List<DirectShowLibrary.IBaseFilter>();
+		private DirectShowLib.IGraphBuilder		filterGraph = new DirectShowLib.FilterGraph() as DirectShowLib.IGraphBuilder;
+		private DirectShowLib.ICaptureGraphBuilder2 graphBuilder = new DirectShowLib.CaptureGraphBuilder2() as DirectShowLib.ICaptureGraphBuilder2;
+		private DirectShowLib.IMediaControl		mc;
+		private List<DirectShowLib.IBaseFilter> collection = new List<DirectShowLib.IBaseFilter>();
 
 		public GraphBuilder()
 		{
@@ -23,8 +23,8 @@ namespace de.belderio.VideoLibrary
 				try
 				{
 					graphBuilder.SetFiltergraph(filterGraph);
-					mc = (DirectShowLibrary.IMediaControl)filterGraph;
-					rot = new DirectShowLibrary.DsROTEntry(filterGraph);
+					mc = (DirectShowLib.IMediaControl)filterGraph;
+					rot = new DirectShowLib.DsROTEntry(filterGraph);
 				}
 				catch (Exception e)
 				{
@@ -46,14 +46,14 @@ namespace de.belderio.VideoLibrary
 		}
 
 		#region General
-		public DirectShowLibrary.IGraphBuilder DsGraphBuilder
+		public DirectShowLib.IGraphBuilder DsGraphBuilder
 		{
 			get { return filterGraph; }
 		}
 
-		public DirectShowLibrary.IPin DsFindPinByType(DirectShowLibrary.IBaseFilter vSource, DirectShowLibrary.PinDirection vDir, DirectShowLibrary.DsGuid majorMediaType, int iIndex)
+		public DirectShowLib.IPin DsFindPinByType(DirectShowLib.IBaseFilter vSource, DirectShowLib.PinDirection vDir, DirectShowLib.DsGuid majorMediaType, int iIndex)
 		{
-			DirectShowLibrary.IPin PinRetVal = null;
+			DirectShowLib.IPin PinRetVal = null;
 
 			graphBuilder.FindPin(vSource, vDir, null, majorMediaType, false, iIndex, out PinRetVal);
 
@@ -70,7 +70,7 @@ namespace de.belderio.VideoLibrary
 			 */
 			try
 			{
-				this.graphBuilder.ControlStream( DirectShowLibrary.PinCategory.Capture, null, null, null, lStop, 0, 0 );
+				this.graphBuilder.ControlStream( DirectShowLib.PinCategory.Capture, null, null, null, lStop, 0, 0 );
 			}
 			catch (System.Runtime.InteropServices.COMException )
 			{}
@@ -86,18 +86,18 @@ namespace de.belderio.VideoLibrary
 			 */
 			try
 			{
-				this.graphBuilder.ControlStream( DirectShowLibrary.PinCategory.Capture, null, null, lStart, null, 0, 0 );
+				this.graphBuilder.ControlStream( DirectShowLib.PinCategory.Capture, null, null, lStart, null, 0, 0 );
 			}
 			catch (COMException )
 			{}
 		}
 
-		public void DsAddSourceFilter( string lpcwstrFileName, string lpcwstrFilterName, out DirectShowLibrary.IBaseFilter ppFilter)
+		public void DsAddSourceFilter( string lpcwstrFileName, string lpcwstrFilterName, out DirectShowLib.IBaseFilter ppFilter)
 		{
 			this.filterGraph.AddSourceFilter( lpcwstrFileName, lpcwstrFilterName, out ppFilter );
 		}
 
-		public void DsAddFilter( DirectShowLibrary.IBaseFilter filter, string name, bool intermediateFilter)
+		public void DsAddFilter( DirectShowLib.IBaseFilter filter, string name, bool intermediateFilter)
 		{
 			try
 			{
@@ -115,13 +115,13 @@ namespace de.belderio.VideoLibrary
 
 		public void DsRemoveAll()
 		{
-			foreach (DirectShowLibrary.IBaseFilter filter in collection)
+			foreach (DirectShowLib.IBaseFilter filter in collection)
 				filterGraph.RemoveFilter(filter);
 
 			collection.Clear();
 		}
 
-		public void DsRemoveFilter( DirectShowLibrary.IBaseFilter filter )
+		public void DsRemoveFilter( DirectShowLib.IBaseFilter filter )
 		{
 			try
 			{
@@ -136,12 +136,12 @@ namespace de.belderio.VideoLibrary
 			}
 		}
 
-		public void DsRender( DirectShowLibrary.DsGuid pinCategory, DirectShowLibrary.DsGuid mt, object source, DirectShowLibrary.IBaseFilter compressor, DirectShowLibrary.IBaseFilter renderer)
+		public void DsRender( DirectShowLib.DsGuid pinCategory, DirectShowLib.DsGuid mt, object source, DirectShowLib.IBaseFilter compressor, DirectShowLib.IBaseFilter renderer)
 		{
 			this.graphBuilder.RenderStream( pinCategory, mt, source, compressor, renderer );
 		}
 
-		public void DsConnect( DirectShowLibrary.IPin pinOut, DirectShowLibrary.IPin pinIn, bool direct)
+		public void DsConnect( DirectShowLib.IPin pinOut, DirectShowLib.IPin pinIn, bool direct)
 		{
 			try
 			{			
@@ -156,7 +156,7 @@ namespace de.belderio.VideoLibrary
 			}
 			catch (COMException comEx)
 			{
-				Logger.Write("DSConnect", DirectShowLibrary.DsError.GetErrorText(comEx.ErrorCode), 1);
+				Logger.Write("DSConnect", DirectShowLib.DsError.GetErrorText(comEx.ErrorCode), 1);
 				throw;
 			}
 			catch (Exception e)
@@ -165,17 +165,17 @@ namespace de.belderio.VideoLibrary
 			}
 		}
 
-		public int DsConnect(DirectShowLibrary.IBaseFilter fOut, string name, DirectShowLibrary.IBaseFilter fIn, int pinInIndex, bool direct)
+		public int DsConnect(DirectShowLib.IBaseFilter fOut, string name, DirectShowLib.IBaseFilter fIn, int pinInIndex, bool direct)
 		{
-			DirectShowLibrary.IPin pinOut = null;
-			DirectShowLibrary.IPin pinIn= null;
+			DirectShowLib.IPin pinOut = null;
+			DirectShowLib.IPin pinIn= null;
 
 			try
 			{
-				pinOut = DirectShowLibrary.DsFindPin.ByName( fOut, name );
+				pinOut = DirectShowLib.DsFindPin.ByName( fOut, name );
 				if ( pinOut == null ) return -1;
 
-				pinIn = DirectShowLibrary.DsFindPin.ByDirection( fIn, DirectShowLibrary.PinDirection.Input, pinInIndex );
+				pinIn = DirectShowLib.DsFindPin.ByDirection( fIn, DirectShowLib.PinDirection.Input, pinInIndex );
 				if ( pinIn == null ) return -1;
 
 				if ( direct )
@@ -195,19 +195,19 @@ namespace de.belderio.VideoLibrary
 			return 0;
 		}
 
-		public void DsNukeDownstream(DirectShowLibrary.IPin pFrom)
+		public void DsNukeDownstream(DirectShowLib.IPin pFrom)
 		{
 			Logger.Write("GraphBuilder", "Start DsNukeDownstream (IPin)", -1); 
-			DirectShowLibrary.IGraphBuilder graph = filterGraph;
-			DirectShowLibrary.IPin pTo = null;
+			DirectShowLib.IGraphBuilder graph = filterGraph;
+			DirectShowLib.IPin pTo = null;
 			pFrom.ConnectedTo(out pTo);
 
-			DirectShowLibrary.PinInfo pinInfo;
+			DirectShowLib.PinInfo pinInfo;
 			if (pTo != null)
 			{
 				pTo.QueryPinInfo( out pinInfo );
 
-				if (pinInfo.dir == DirectShowLibrary.PinDirection.Input)
+				if (pinInfo.dir == DirectShowLib.PinDirection.Input)
 				{
 					// recurse on other side first
 					DsNukeDownstream(pinInfo.filter);
@@ -242,19 +242,19 @@ namespace de.belderio.VideoLibrary
 			Logger.Write("GraphBuilder", "End DsNukeDownstream (IPin)", -1);
 		}
 
-		public void DsNukeDownstream(DirectShowLibrary.IBaseFilter f)
+		public void DsNukeDownstream(DirectShowLib.IBaseFilter f)
 		{
 			Logger.Write("GraphBuilder", "Start DsNukeDownstream (IBaseFilter)", -1);
 
 			if (f == null)
 				return;
 
-			DirectShowLibrary.IGraphBuilder graph = filterGraph;
-			DirectShowLibrary.IPin[] ippins = new DirectShowLibrary.IPin[1];
-			DirectShowLibrary.IEnumPins pinEnum = null;
-			DirectShowLibrary.IPin pinTo = null;
+			DirectShowLib.IGraphBuilder graph = filterGraph;
+			DirectShowLib.IPin[] ippins = new DirectShowLib.IPin[1];
+			DirectShowLib.IEnumPins pinEnum = null;
+			DirectShowLib.IPin pinTo = null;
 
-			DirectShowLibrary.PinInfo pinInfo;
+			DirectShowLib.PinInfo pinInfo;
 			f.EnumPins( out pinEnum );
 
 			pinEnum.Reset();
@@ -275,7 +275,7 @@ namespace de.belderio.VideoLibrary
 					{
 						pinTo.QueryPinInfo(out pinInfo );
 
-						if (pinInfo.dir == DirectShowLibrary.PinDirection.Input)
+						if (pinInfo.dir == DirectShowLib.PinDirection.Input)
 						{
 							// recurse on other side first
 							DsNukeDownstream(pinInfo.filter);
@@ -292,7 +292,7 @@ namespace de.belderio.VideoLibrary
 							}
 						}
 
-						DirectShowLibrary.DsUtils.FreePinInfo(pinInfo);
+						DirectShowLib.DsUtils.FreePinInfo(pinInfo);
 					}
 				}
 			}
@@ -308,16 +308,16 @@ namespace de.belderio.VideoLibrary
 			Logger.Write("GraphBuilder", "End DsNukeDownstream (IBaseFilter)", -1);
 		}
 
-		public void DsFindCrossBar( DirectShowLibrary.IBaseFilter source, out DirectShowLibrary.IBaseFilter crossbar )
+		public void DsFindCrossBar( DirectShowLib.IBaseFilter source, out DirectShowLib.IBaseFilter crossbar )
 		{
 			crossbar = null;
 			object tmp;
 
 			try
 			{
-				this.graphBuilder.FindInterface( DirectShowLibrary.FindDirection.UpstreamOnly, null, source, typeof(DirectShowLibrary.IAMCrossbar).GUID, out tmp );
+				this.graphBuilder.FindInterface( DirectShowLib.FindDirection.UpstreamOnly, null, source, typeof(DirectShowLib.IAMCrossbar).GUID, out tmp );
 
-				crossbar = tmp as DirectShowLibrary.IBaseFilter;
+				crossbar = tmp as DirectShowLib.IBaseFilter;
 				tmp = null;
 			}
 			catch(COMException comEx)
@@ -330,20 +330,20 @@ namespace de.belderio.VideoLibrary
 			}
 		}
 
-		public void DsFindInterfaceStreamConfig(DirectShowLibrary.IBaseFilter source, int iWidth, int iHeight)
+		public void DsFindInterfaceStreamConfig(DirectShowLib.IBaseFilter source, int iWidth, int iHeight)
 		{
-			DirectShowLibrary.AMMediaType streamType = new DirectShowLibrary.AMMediaType();
+			DirectShowLib.AMMediaType streamType = new DirectShowLib.AMMediaType();
 			object o;
 
 			try
 			{
 				graphBuilder.FindInterface(
-					DirectShowLibrary.PinCategory.Capture,
-					DirectShowLibrary.MediaType.Video,
+					DirectShowLib.PinCategory.Capture,
+					DirectShowLib.MediaType.Video,
 					source,
-					typeof( DirectShowLibrary.IAMStreamConfig ).GUID, out o );
+					typeof( DirectShowLib.IAMStreamConfig ).GUID, out o );
 
-				DirectShowLibrary.IAMStreamConfig videoStreamConfig = o as DirectShowLibrary.IAMStreamConfig;
+				DirectShowLib.IAMStreamConfig videoStreamConfig = o as DirectShowLib.IAMStreamConfig;
 
 				if (videoStreamConfig == null)
 					throw new Exception("Failed to get IAMStreamConfig");
@@ -352,7 +352,7 @@ namespace de.belderio.VideoLibrary
 				videoStreamConfig.GetFormat(out streamType);
 
 				// copy out the videoinfoheader 
-				DirectShowLibrary.VideoInfoHeader v = new DirectShowLibrary.VideoInfoHeader();
+				DirectShowLib.VideoInfoHeader v = new DirectShowLib.VideoInfoHeader();
 				Marshal.PtrToStructure(streamType.formatPtr, v);
 
 				// set the width
@@ -373,7 +373,7 @@ namespace de.belderio.VideoLibrary
 				o = null;
 
 				// Release COM objects, free resources
-				DirectShowLibrary.DsUtils.FreeAMMediaType( streamType );
+				DirectShowLib.DsUtils.FreeAMMediaType( streamType );
 				streamType = null;
 			}
 			catch (COMException comEx)
@@ -388,13 +388,13 @@ namespace de.belderio.VideoLibrary
 
 		public void DsRun()
 		{
-			DirectShowLibrary.FilterState state;
+			DirectShowLib.FilterState state;
 
 			try
 			{
 				mc.GetState(0, out state);
 
-				if (state == DirectShowLibrary.FilterState.Running)
+				if (state == DirectShowLib.FilterState.Running)
 					return;
 
 				mc.Run();
@@ -407,13 +407,13 @@ namespace de.belderio.VideoLibrary
 
 		public void DsStop()
 		{
-			DirectShowLibrary.FilterState state;
+			DirectShowLib.FilterState state;
 
 			try
 			{
 				mc.GetState(0, out state);
 
-				if (state == DirectShowLibrary.FilterState.Stopped)
+				if (state == DirectShowLib.FilterState.Stopped)
 					return;
 
 				mc.Stop();
@@ -426,13 +426,13 @@ namespace de.belderio.VideoLibrary
 
 		public void DsPause()
 		{
-			DirectShowLibrary.FilterState state;
+			DirectShowLib.FilterState state;
 
 			try
 			{
 				mc.GetState(0, out state);
 
-				if (state == DirectShowLibrary.FilterState.Paused)
+				if (state == DirectShowLib.FilterState.Paused)
 					return;
 
 				mc.Pause();

@@ -1,4 +1,4 @@
-using DirectShowLibrary;
+using DirectShowLib;
 
 namespace de.belderio.VideoLibrary
 {

@@ -1,4 +1,4 @@
-using DirectShowLibrary;
+using DirectShowLib;
 
 using de.belderio.VideoLibrary.Common;
 using de.belderio.VideoLibrary.Source;

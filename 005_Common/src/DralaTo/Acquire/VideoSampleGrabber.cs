@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DirectShowLibrary;
+using DirectShowLib;
 using System.Drawing;
 using de.belderio.VideoLibrary.Common;
 

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
-using DirectShowLibrary;
+using DirectShowLib;
 using de.belderio.VideoLibrary.Acquire;
 using de.belderio.VideoLibrary.Common;
 using de.belderio.VideoLibrary.Controls;

@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using System.Windows.Forms;
-using DirectShowLibrary;
+using DirectShowLib;
 
 namespace de.belderio.VideoLibrary.Controls
 {

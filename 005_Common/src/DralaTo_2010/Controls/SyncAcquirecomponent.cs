@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
-using DirectShowLibrary;
+using DirectShowLib;
 using de.belderio.VideoLibrary.Acquire;
 using de.belderio.VideoLibrary;
 using de.belderio.VideoLibrary.Common;

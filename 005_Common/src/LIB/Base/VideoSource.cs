@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using DShow = DirectShowLibrary;
+using DShow = DirectShowLib;
 using de.belderio.VideoLibrary.Preview;
 using System.Windows.Forms;
 using de.belderio.VideoLibrary.Controls;

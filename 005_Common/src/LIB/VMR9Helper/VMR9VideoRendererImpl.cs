@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Drawing.Imaging;
 
-using DShow = DirectShowLibrary;
+using DShow = DirectShowLib;
 
 namespace de.belderio.VideoLibrary.Preview{
 	using IMedia = global::de.belderio.IMedia.Renderer;

@@ -1,5 +1,5 @@
 using System;
-using DirectShowLibrary;
+using DirectShowLib;
 
 namespace de.belderio.VideoLibrary.Acquire
 {
@@ -7,7 +7,7 @@ namespace de.belderio.VideoLibrary.Acquire
 	{
         private IAMVideoControl vidCtrl;
 
-		public TriggerPin(IFilter parent, DirectShowLibrary.IPin pin):base(parent,pin)
+		public TriggerPin(IFilter parent, DirectShowLib.IPin pin):base(parent,pin)
 		{
             PinInfo pinInfo = new PinInfo();
             pin.QueryPinInfo(out pinInfo);

@@ -1,5 +1,5 @@
 using System;
-using DirectShowLibrary;
+using DirectShowLib;
 
 namespace de.belderio.VideoLibrary.Source.WDM
 {

@@ -1,6 +1,6 @@
 using System;
 
-using DShow = DirectShowLibrary;
+using DShow = DirectShowLib;
 using System.Threading;
 using de.belderio.VideoLibrary.Preview;
 using System.IO.Ports;

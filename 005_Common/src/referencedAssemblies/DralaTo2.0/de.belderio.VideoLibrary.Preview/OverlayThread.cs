@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Threading;
-using DirectShowLibrary;
+using DirectShowLib;
 namespace de.belderio.VideoLibrary.Preview
 {
     internal class OverlayThread: WorkingThread

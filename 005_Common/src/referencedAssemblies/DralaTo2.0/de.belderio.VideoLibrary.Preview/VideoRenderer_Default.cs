@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using DirectShowLibrary;
+using DirectShowLib;
 using de.belderio.VideoLibrary.Common;
 
 namespace de.belderio.VideoLibrary.Preview

@@ -1,5 +1,5 @@
 using de.belderio.VideoLibrary.Controls;
-using DShow = DirectShowLibrary;
+using DShow = DirectShowLib;
 using System.IO.Ports;
 using System.ComponentModel;
 
