@@ -1,4 +1,4 @@
-// Stand-in for DirectShow's COM interop: the coclasses the video library 005 creates (filter graph, capture graph
+// Stand-in for DirectShow's COM interop: the coclasses the video library creates (filter graph, capture graph
 // builder, sample grabber, renderers), implementing the interfaces the code casts them to. The stand-in inserts no
 // intermediate filters and shows no video; the renderers take the samples and keep what is set on them.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for DirectShow's COM interop (the DirectShowLib namespace the video library 005 imports): the
+// Stand-in for DirectShow's COM interop (the DirectShowLib namespace the video library imports): the
 // interfaces, structures, enums and GUIDs the code calls, as managed types. Failures come as COMException with
 // the DirectShow HRESULT, as the code expects; methods whose HRESULT the code reads return it.
 using System;

@@ -1,5 +1,5 @@
 // Stand-in for DirectShow's COM interop: the helper classes and GUIDs of the DirectShowLib namespace that the
-// video library 005 calls (pin lookup, media type and error helpers, the capture devices of the stand-in).
+// video library calls (pin lookup, media type and error helpers, the capture devices of the stand-in).
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;

@@ -1,6 +1,6 @@
 /*
  * Stand-in for the Windows DLL entry points that VPC_Premset P/Invokes (Kernel32.dll, gdi32.dll, user32,
- * WinMM.dll in their several spellings), so that the code runs under Mono on Linux. 008_VPCPremset/App.config
+ * WinMM.dll in their several spellings), so that the code runs under Mono on Linux. VPC_Premset/App.config
  * maps those DLL names to this library (libvpcwin32.so); the program's build makes it with gcc.
  * Only the entry points the code calls:
  *   kernel32  RtlMoveMemory copies; QueryPerformanceCounter/Frequency: a monotonic clock in nanoseconds.

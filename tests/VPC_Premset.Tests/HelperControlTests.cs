@@ -8,7 +8,7 @@ using Xunit;
 
 namespace VPC_Premset.Tests
 {
-    // The 006 helpers RectTrackerControl, ProfileLineControl and Export2Txt.
+    // The helpers RectTrackerControl, ProfileLineControl and Export2Txt.
     public class HelperControlTests
     {
         // The control the trackers hang on (a live image panel in the program); the test moves the mouse on it.

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace VPC_Premset.Tests
 {
-	// Starts the program's main form as Program.Main does, on the sample data of 008_VPCPremset/data (put into
+	// Starts the program's main form as Program.Main does, on the sample data of VPC_Premset/data (put into
 	// CommonApplicationData\Belderio, whose files are kept aside and put back afterwards) and on stand-in cameras,
 	// and answers its dialogs as a user would: the password, product number, data-matrix code, setup folder and
 	// file name given here; every KMessageBox is read into Messages and closed with Ok.
@@ -43,9 +43,9 @@ namespace VPC_Premset.Tests
 					Directory.Move(Path.Combine(Folder, name), Path.Combine(aside, name));
 			}
 			string data = AppDomain.CurrentDomain.BaseDirectory;
-			while (!Directory.Exists(Path.Combine(data, "008_VPCPremset/data")))
+			while (!Directory.Exists(Path.Combine(data, "VPC_Premset/data")))
 				data = Path.GetDirectoryName(data.TrimEnd('/'));
-			foreach (string file in Directory.GetFiles(Path.Combine(data, "008_VPCPremset/data"), "VPC_Premset*.ini"))
+			foreach (string file in Directory.GetFiles(Path.Combine(data, "VPC_Premset/data"), "VPC_Premset*.ini"))
 				File.Copy(file, Path.Combine(Folder, Path.GetFileName(file)));
 			Directory.CreateDirectory(Database);
 			File.Delete(Path.Combine(Path.GetTempPath(), "temp.zip"));   // a killed run's leftover stops every import (made with CreateNew)

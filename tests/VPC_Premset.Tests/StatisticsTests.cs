@@ -12,7 +12,7 @@ using VL = de.belderio.VideoLibrary.Helpers;
 
 namespace VPC_Premset.Tests
 {
-    // Histograms and profiles of known frames through StatisticEngine2 (002) and StatisticEngine (006).
+    // Histograms and profiles of known frames through StatisticEngine2 (HORST.Statistic) and StatisticEngine (VideoLibrary.Helpers).
     public class StatisticsTests
     {
         // 4x4 Y8 frame, pixel i = 10 * i + 5 (5 ... 155); its diagonal is 5, 55, 105, 155.

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace VPC_Premset.Tests
 {
-	// The video library (005) as its components join it: a VideoGraph of capture source, sample grabber and VMR9
+	// The video library as its components join it: a VideoGraph of capture source, sample grabber and VMR9
 	// renderer on the DirectShow stand-in (stubs/DirectShowLib, 320x240 RGB32 frames at 30 fps), and WorkingThread.
 	public class VideoLibraryTests
 	{
