@@ -68,22 +68,22 @@ namespace de.belderio.HORST
             byte* rawDataBuffer = (byte*)(void*)ptr;
             byte* dstBuffer = (byte*)(void*)bitmapData.Scan0;
 
-            byte* test = (byte*)((short*)rawDataBuffer + rect.Top * imageWidth);
+            byte* srcTempBuffer = (byte*)((short*)rawDataBuffer + rect.Top * imageWidth);
             for( int y = rect.Top; y < rect.Bottom; y++ )
             {
-                test = (byte*)((short*)test + rect.Left);
+                srcTempBuffer = (byte*)((short*)srcTempBuffer + rect.Left);
                 for( int x = rect.Left; x < rect.Right; x += 2 )
                 {
                     if( (y >= 0) && (y < imageHeight) && (x >= 0) && (x < imageWidth) )
                     {
-                        byte Y1 = Convert.ToByte( *test );
-                        test++;
-                        byte U = Convert.ToByte( *test );
-                        test++;
-                        byte Y2 = Convert.ToByte( *test );
-                        test++;
-                        byte V = Convert.ToByte( *test );
-                        test++;
+                        byte Y1 = *srcTempBuffer;
+                        srcTempBuffer++;
+                        byte U = *srcTempBuffer;
+                        srcTempBuffer++;
+                        byte Y2 = *srcTempBuffer;
+                        srcTempBuffer++;
+                        byte V = *srcTempBuffer;
+                        srcTempBuffer++;
 
                         int C = Y1 - 16;
                         int C2 = Y2 - 16;
@@ -103,10 +103,10 @@ namespace de.belderio.HORST
                     else
                     {
                         dstBuffer += 6;
-                        test += 4;
+                        srcTempBuffer += 4;
                     }
                 }
-                test = (byte*)((short*)test + (imageWidth - rect.Right));
+                srcTempBuffer = (byte*)((short*)srcTempBuffer + (imageWidth - rect.Right));
             }
 
             rawDataHandle.Free();
