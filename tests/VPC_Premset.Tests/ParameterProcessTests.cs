@@ -118,6 +118,13 @@ namespace VPC_Premset.Tests
 				Assert.Throws<Exception>(delegate { variantManager.LoadBitmaps(); });
 				Assert.Null(variantManager.ConnectBitmap);
 				Assert.Empty(run.Messages);
+
+				// a reference image that cannot be written (a folder stands at its file name) is reported
+				File.Delete(connect);
+				Directory.CreateDirectory(connect);
+				ProgramRun.Find<Button>(run.Form, "buttonClose").PerformClick();
+				Directory.Delete(connect);
+				Assert.Single(run.Messages);
 			}
 		}
 

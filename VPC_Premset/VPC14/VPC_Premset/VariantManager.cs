@@ -770,8 +770,9 @@ namespace de.belderio.VPC14.VPC_Premset
                     groundedBitmap = bmp;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                KMessageBox.Show(ex.Message, "Reference Image", KMessageBoxButtons.OK, KMessageBoxIcon.Error);
             }
         }
 
