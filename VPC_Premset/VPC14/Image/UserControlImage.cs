@@ -29,7 +29,7 @@ namespace de.belderio.VPC14.Image
         private VPC.delImageCallback_RGBBitmap imageCallbackRgbVpc1_4_1_0 = null;
         private VPC.delImageCallback_MonoBitmap imageCallbackMonoVpc1_4_1_0 = null;
         private VPC.delImageCallback_Raw2D imageCallbackRawVpc1_4_1_0 = null;
-        private ManualResetEvent bmpResetEvent = new ManualResetEvent(true);
+        private AutoResetEvent bmpResetEvent = new AutoResetEvent(true);
 
         private Rectangle roa = new Rectangle(1, 4, 748, 480);
         private Rectangle defaultRoa = new Rectangle(1, 4, 748, 480);
@@ -918,7 +918,7 @@ namespace de.belderio.VPC14.Image
                 #region Turn off Callback
                 try
                 {
-                    bmpResetEvent.WaitOne(100, false);
+                    bmpResetEvent.WaitOne();
                     bmpResetEvent.Reset(); // Mutex blockieren
                     // hier nichts, nur Locking
                     if (bitmap0 != null)
@@ -1157,7 +1157,7 @@ namespace de.belderio.VPC14.Image
                     #region Mutex
                     try
                     {
-                        bmpResetEvent.WaitOne(100, false);     // Timeout, muss nicht leer sein
+                        bmpResetEvent.WaitOne();
                         bmpResetEvent.Reset();  // Mutex blockieren
                     }
                     catch (Exception ex)
@@ -1203,7 +1203,7 @@ namespace de.belderio.VPC14.Image
                     #region Mutex
                     try
                     {
-                        bmpResetEvent.WaitOne(100, false);     // Timeout, muss nicht leer sein
+                        bmpResetEvent.WaitOne();
                         bmpResetEvent.Reset();  // Mutex blockieren
                     }
                     catch (Exception ex)
@@ -1315,7 +1315,7 @@ namespace de.belderio.VPC14.Image
                 #region Mutex
                 try
                 {
-                    bmpResetEvent.WaitOne(100, false);     // Timeout, muss nicht leer sein
+                    bmpResetEvent.WaitOne();
                     bmpResetEvent.Reset();  // Mutex blockieren
                 }
                 catch (Exception ex)
@@ -1659,7 +1659,7 @@ namespace de.belderio.VPC14.Image
             #region Mutex
             try
             {
-                bmpResetEvent.WaitOne(100, false);     // Timeout, muss nicht leer sein
+                bmpResetEvent.WaitOne();
                 bmpResetEvent.Reset();  // Mutex blockieren
             }
             catch (Exception ex)
@@ -1708,7 +1708,7 @@ namespace de.belderio.VPC14.Image
             #region Mutex
             try
             {
-                bmpResetEvent.WaitOne(100, false);     // Timeout, muss nicht leer sein
+                bmpResetEvent.WaitOne();
                 bmpResetEvent.Reset();  // Mutex blockieren
             }
             catch (Exception ex)
