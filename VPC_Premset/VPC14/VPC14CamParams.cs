@@ -58,6 +58,8 @@ namespace de.belderio.VPC14
         /// </summary>
         public void Release()
         {
+            if (stateTimer != null)
+                stateTimer.Dispose();
             currentCamParamValues.Dispose();
             currentCamParamValues = null;
             minCamParamValues.Dispose();
@@ -1401,6 +1403,7 @@ namespace de.belderio.VPC14
 
             timerAutoResetEvent = new AutoResetEvent(false);
             timerDelegate = new TimerCallback(Request);
+            stateTimer = new System.Threading.Timer(timerDelegate, timerAutoResetEvent, 500, 500);
         }
 
         /// <summary>
