@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using de.belderio.IMedia.Renderer;
@@ -12,6 +14,7 @@ using de.belderio.VideoLibrary.Controls;
 using de.belderio.VideoLibrary.Preview;
 using de.belderio.VideoLibrary.Source;
 using de.belderio.VideoLibrary.Source.WDM.Controls;
+using DirectShowLib;
 using Xunit;
 
 namespace VPC_Premset.Tests
@@ -92,6 +95,28 @@ namespace VPC_Premset.Tests
 				Assert.Equal(new Size(320, 240), average.Size);
 				Assert.Equal(PixelFormat.Format32bppRgb, average.PixelFormat);
 				director.Director.Stop();
+
+				// a source whose first format is RGB24: its bottom-up frame becomes an upright 24-bit image
+				VideoSampleGrabber grabber = (VideoSampleGrabber)acquire.Filter;
+				MethodInfo setMediaType = typeof(VideoSampleGrabber).GetMethod("SetMediaType", BindingFlags.NonPublic | BindingFlags.Instance);
+				setMediaType.Invoke(grabber, new object[] { "RGB24" });
+				byte[] frame = new byte[320 * 240 * 3];
+				for (int y = 0; y < 240; y++)
+					frame[y * 320 * 3] = (byte)y;
+				image = null;
+				acquire.Push = true;
+				GCHandle pinned = GCHandle.Alloc(frame, GCHandleType.Pinned);
+				try { ((ISampleGrabberCB)grabber.FilterImpl).BufferCB(0, pinned.AddrOfPinnedObject(), frame.Length); }
+				finally { pinned.Free(); }
+				Assert.Equal(PixelFormat.Format24bppRgb, image.PixelFormat);
+				Assert.Equal(239, image.GetPixel(0, 0).B);
+
+				// plain 16-bit and signed 14-bit grey sources give 16-bit grey images
+				foreach (string codec in new[] { "Y16", "Y14S" })
+				{
+					setMediaType.Invoke(grabber, new object[] { codec });
+					Assert.Equal(PixelFormat.Format16bppGrayScale, acquire.Format);
+				}
 			}
 		}
 

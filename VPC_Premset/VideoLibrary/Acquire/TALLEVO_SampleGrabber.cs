@@ -177,7 +177,13 @@ namespace de.belderio.VideoLibrary.Acquire
 
             int codec = 0;
 
-            if (inputMediaType.subType == MediaSubType.RGB32)
+            if (inputMediaType.subType == MediaSubType.RGB24)
+            {
+                bitmap = new Bitmap(width, height, PixelFormat.Format24bppRgb);
+                infoHeader.tallevoRawCodec = 0;
+                codec = 101;
+            }
+            else if (inputMediaType.subType == MediaSubType.RGB32)
             {
                 bitmap = new Bitmap(width, height, PixelFormat.Format32bppRgb);
                 infoHeader.tallevoRawCodec = 0;
@@ -304,7 +310,7 @@ namespace de.belderio.VideoLibrary.Acquire
             }
 
             Rectangle rect = new Rectangle(0, 0, bitmap.Width, bitmap.Height);
-            BitmapData bitData = bitmap.LockBits(rect, ImageLockMode.ReadOnly, bitmap.PixelFormat);
+            BitmapData bitData = bitmap.LockBits(rect, ImageLockMode.WriteOnly, bitmap.PixelFormat);
             if ((inputMediaType.subType == MediaSubType.Y10) && (shift == 1))
             {
                 unsafe
@@ -377,10 +383,10 @@ namespace de.belderio.VideoLibrary.Acquire
 
             bitmap.UnlockBits(bitData);
 
-              if ((bitmap.PixelFormat == PixelFormat.Format32bppRgb) && ((!sourceWithoutStillPin)))
+              if ((bitmap.PixelFormat == PixelFormat.Format32bppRgb || bitmap.PixelFormat == PixelFormat.Format24bppRgb) && ((!sourceWithoutStillPin)))
                    bitmap.RotateFlip(RotateFlipType.Rotate180FlipX);
 
-            if ((bitmap.PixelFormat == PixelFormat.Format32bppRgb) && ((sourceWithoutStillPin)))
+            if ((bitmap.PixelFormat == PixelFormat.Format32bppRgb || bitmap.PixelFormat == PixelFormat.Format24bppRgb) && ((sourceWithoutStillPin)))
                 bitmap.RotateFlip(RotateFlipType.Rotate180FlipX);
             
                 

@@ -337,7 +337,7 @@ namespace de.belderio.VideoLibrary.Acquire.Controls
 
                 if(colocodec == "RGB32") 
                     return System.Drawing.Imaging.PixelFormat.Format32bppRgb;
-                else if (colocodec == "Y10" || colocodec == "Y12" || colocodec == "Y12S" || colocodec == "Y14" || colocodec == "Y16S" || colocodec == "YUYS")
+                else if (colocodec == "Y10" || colocodec == "Y12" || colocodec == "Y12S" || colocodec == "Y14" || colocodec == "Y14S" || colocodec == "Y16" || colocodec == "Y16S" || colocodec == "YUYS")
                     return PixelFormat.Format16bppGrayScale;
                 else if (colocodec == "Y8")
                     return PixelFormat.Format8bppIndexed;
