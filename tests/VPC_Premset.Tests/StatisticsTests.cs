@@ -197,6 +197,9 @@ namespace VPC_Premset.Tests
                 Assert.Equal("10", options.Controls.Find("labelCurrentMin", true)[0].Text);
                 Assert.Equal("100", options.Controls.Find("labelCurrentMax", true)[0].Text);
                 options.Active = false;
+
+                // a 10-bit MSB mono frame is not taken for a 16-bit depth (Bayer) frame, whose channels differ
+                Assert.NotEqual(EnumPixelFormat.BAYER16, EnumPixelFormat.Y10_MSB);
             }
         }
     }

@@ -37,7 +37,7 @@ namespace de.belderio.IMedia.Source
     D8 = 524308,
     D12 = 1048589,
     D14 = 1048590,
-    D16 = 1048593,
+    D16 = 1048591,
     COLOR_RAW = 1048596,
     SDIRAW14 = 1048597,
 
