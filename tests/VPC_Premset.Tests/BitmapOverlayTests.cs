@@ -32,6 +32,17 @@ namespace VPC_Premset.Tests
 				Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixel(150, 5).ToArgb());
 				Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixel(190, 50).ToArgb());
 
+				// a circle whose radius is set afterwards is drawn with it
+				int circle = engine.AddCircleOverlay(new Point(100, 50), 10, true, true, Color.Blue, OverlayPenWidth.Width2, OverlayPenStyle.Solid);
+				((CircleBitmapOverlay)engine.OverlayCollection[circle]).Radius = 30;
+				using (Graphics graphics = Graphics.FromImage(bitmap))
+				{
+					graphics.Clear(Color.Black);
+					engine.control_Paint(panel, new PaintEventArgs(graphics, new Rectangle(0, 0, 200, 100)));
+				}
+				Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(100, 20).ToArgb());
+				Assert.Equal(Color.Black.ToArgb(), bitmap.GetPixel(100, 40).ToArgb());
+
 				engine.CloseOverlay(rect);
 				engine.Close();
 			}

@@ -275,6 +275,8 @@ namespace de.belderio.Media.Overlay.BitmapOverlay
             set
             {
                 radius = value;
+                if (circleMouseTracker != null)
+                    circleMouseTracker.Radius = value;
             }
         }
 
