@@ -28,6 +28,13 @@ namespace VPC_Premset.Tests
 			shutter.Current = 500;
 			shutter.Current = 500;
 			Assert.Equal(2, events);
+
+			// an exposure range of 100 x 1 us to 10 x 1 ms: base and counter are one time
+			TALLEVO_Exposure exposure = new TALLEVO_Exposure("Exposure", new KExposureTime { exBase = 1, exCounter = 100 },
+				new KExposureTime { exBase = 4, exCounter = 10 }, new KExposureTime { exBase = 4, exCounter = 5 });
+			exposure.Current = new KExposureTime { exBase = 3, exCounter = 20 };
+			Assert.Equal(20u, exposure.Current.exCounter);
+			Assert.Throws<Exception>(() => exposure.Current = new KExposureTime { exBase = 4, exCounter = 20 });
 		}
 
 		[Fact]

@@ -44,10 +44,8 @@ namespace de.belderio.VideoLibrary.Common
 			get {return minValue;} 
 			private set 
 			{
-                if (value.exBase >= maxValue.exBase)
-                    throw new Exception("Wrong BaseValue (Min): " + value.exBase);
-                if (value.exCounter >= maxValue.exCounter)
-                    throw new Exception("Wrong CounterValue (Min): " + value.exCounter);
+                if (Time(value) >= Time(maxValue))
+                    throw new Exception("Wrong Value (Min): " + value.exCounter + " x base " + value.exBase);
                 minValue.exBase = value.exBase;
                 minValue.exCounter = value.exCounter;
 			}
@@ -60,10 +58,8 @@ namespace de.belderio.VideoLibrary.Common
 			get {return maxValue;} 
 			private set
 			{
-                if (value.exBase <= minValue.exBase)
-                    throw new Exception("Wrong BaseValue (Max): " + value.exBase);
-                if (value.exCounter <= minValue.exCounter)
-                    throw new Exception("Wrong CounterValue (Max): " + value.exCounter);
+                if (Time(value) <= Time(minValue))
+                    throw new Exception("Wrong Value (Max): " + value.exCounter + " x base " + value.exBase);
                 maxValue.exBase = value.exBase;
                 maxValue.exCounter = value.exCounter;
 			}
@@ -76,10 +72,8 @@ namespace de.belderio.VideoLibrary.Common
 			get {return defaultValue;} 
 			private set 
 			{
-                if ((value.exBase < minValue.exBase) || (value.exBase > maxValue.exBase))
-                    throw new Exception("Wrong BaseValue (Default): " + value.exBase);
-                if ((value.exCounter < minValue.exCounter) || (value.exCounter > maxValue.exCounter))
-                    throw new Exception("Wrong CounterValue (Default): " + value.exCounter);
+                if ((Time(value) < Time(minValue)) || (Time(value) > Time(maxValue)))
+                    throw new Exception("Wrong Value (Default): " + value.exCounter + " x base " + value.exBase);
                 defaultValue.exBase = value.exBase;
                 defaultValue.exCounter = value.exCounter;
 			}
@@ -93,10 +87,8 @@ namespace de.belderio.VideoLibrary.Common
 			set
 			{
                 //check min, max
-                if ((value.exBase < minValue.exBase) || (value.exBase > maxValue.exBase))
-                    throw new Exception("Wrong BaseValue (Current): " + value.exBase);
-                if ((value.exCounter < minValue.exCounter) || (value.exCounter > maxValue.exCounter))
-                    throw new Exception("Wrong CounterValue (Current): " + value.exCounter);
+                if ((Time(value) < Time(minValue)) || (Time(value) > Time(maxValue)))
+                    throw new Exception("Wrong Value (Current): " + value.exCounter + " x base " + value.exBase);
                 
                 bool changed = Equals(value);
                 this.currentValue.exBase = value.exBase;
@@ -104,6 +96,15 @@ namespace de.belderio.VideoLibrary.Common
 				if (!changed) this.OnPropertyChanged(this,new TALLEVO_PropertyEventArgs(this.Name));
 			}		
 		}
+        /// <summary>
+        /// Exposure time in 10 ns: base and counter compared as one time (a pixel clock is 20 ns, as in Equals)
+        /// </summary>
+        private static long Time(KExposureTime value)
+        {
+            if (value.exBase == (byte)baseEnum.Base_PixelClock)
+                return value.exCounter * 2L;
+            return value.exCounter * (long)Math.Pow(10, value.exBase + 1);
+        }
         public bool Equals(KExposureTime value)
         {
             if (currentValue.exBase == value.exBase && currentValue.exCounter == value.exCounter)
