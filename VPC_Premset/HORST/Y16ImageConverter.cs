@@ -179,6 +179,10 @@ namespace de.belderio.HORST
         {
             try
             {
+                if (this.bitmap != null)
+                {
+                    this.bitmap.Dispose();
+                }
                 // ist nicht dynamisch, funktioniert aber für mehr als 8bit nicht mit dynamischen Paletten
                 this.bitmap = new Bitmap(imageWidth, imageHeight, PixelFormat.Format24bppRgb);
             }

@@ -45,6 +45,20 @@ namespace VPC_Premset.Tests
             Assert.Equal(new Size(8, 2), bmp.Size);
             for (int i = 0; i < 16; i++)
                 Assert.Equal(Color.FromArgb(i * 17, i * 17, i * 17).ToArgb(), bmp.GetPixel(i % 8, i / 8).ToArgb());
+
+            // 8x2 16-bit frames through the Y16 converter: each new frame's bitmap replaces and releases the last one
+            byte[] y16 = new byte[32];
+            Y16ImageConverter y16Converter = new Y16ImageConverter();
+            h = GCHandle.Alloc(y16, GCHandleType.Pinned);
+            try
+            {
+                y16Converter.SetImageData(h.AddrOfPinnedObject(), y16.Length, 8, 2);
+                Bitmap first = y16Converter.Bitmap;
+                y16Converter.SetImageData(h.AddrOfPinnedObject(), y16.Length, 8, 2);
+                Assert.Equal(new Size(8, 2), y16Converter.Bitmap.Size);
+                Assert.Throws<System.ArgumentException>(() => first.Width);
+            }
+            finally { h.Free(); }
         }
 
         [Fact]
