@@ -339,9 +339,9 @@ namespace de.belderio.VideoLibrary.Preview{
 											}
 										} else {
 											if (!mirrorHorizontal){
-												rect = new DShow.NormalizedRect (1.0f,1.0f,0.0f,0.0f);
-											} else {
 												rect = new DShow.NormalizedRect (1.0f,0.0f,0.0f,1.0f);
+											} else {
+												rect = new DShow.NormalizedRect (1.0f,1.0f,0.0f,0.0f);
 											}
 										}
 										mixer.SetOutputRect (0, ref rect);
